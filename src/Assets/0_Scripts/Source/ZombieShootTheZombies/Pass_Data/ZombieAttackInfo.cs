@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace PassingData {
+    public class ZombieAttackInfo {
+        public Transform transform;
+        public Constants.ZombieTargetID targetID;
+    }
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using LitJson;
+using Stores;
+
+
+
+public class Creator : MonoBehaviour {
+    private void Awake() {
+        if (Controller.Ins == null) {
+            Instantiate(Resources.Load("Controller"));
+        }
+        else {
+            Destroy(gameObject);
+        }
+    }
+}

@@ -1,0 +1,360 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.AI;
+
+public class Nemesis : BaseZombie
+{
+    private bool landing;
+    private bool reachedPlayer;
+    private bool reachedFleePoint;
+    private bool isFleeing;
+    private PlayerGetHitInfo hitPlayerInfo = new PlayerGetHitInfo();
+    private int greandeEffected;
+    private int grenadeTaken;
+
+    private float currentHPTakenFromPlayer;
+    private int teslaShotTaken;
+
+    private int grenadeToKill = 1;
+
+    private float minSmashInterval = 2f;
+    private float maxnSmashInterval = 4f;
+
+    private float reachePlayerStoppingDst = 3f;
+
+    private float hpTakenRequireFromPlayer = 100f;
+    private int teslaShotRequire = 4;
+
+    private void Start()
+    {
+        BaseStart();
+        ActiveBlobShadow(false);
+        EventManager.registerIfNotRegister(Constants.ZCEvent.GunHit.ToString(), OnGetHit);
+        hitPlayerInfo.dmg = 40f;
+        hitPlayerInfo.zombie = Constants.ZCZombie.Nemesis;
+    }
+
+    public void EnableAllCollider(bool enable)
+    {
+        GameObject boss = (Utils.FindDeepChild(transform, "Boss") as Transform).gameObject;
+        Collider[] cldList = boss.GetComponentsInChildren<Collider>();
+        foreach(Collider cd in cldList)
+        {
+            cd.enabled = enable;
+        }
+    }
+
+    public void Init(float hpTakenRequire, int grenadeToKill, int teslaShotRequire)
+    {
+        hp = 1f;
+        hpTakenRequireFromPlayer = hpTakenRequire;
+        this.grenadeToKill = grenadeToKill;
+        this.teslaShotRequire = teslaShotRequire;
+    }
+
+    private void ActiveBlobShadow(bool active)
+    {
+        (Utils.FindDeepChild(transform, "BlobShadow") as Transform).gameObject.SetActive(active);
+    }
+
+    private void OnDestroy()
+    {
+        EventManager.removeListener(Constants.ZCEvent.GunHit.ToString(), OnGetHit);
+    }
+
+    private void OnGetHit(object hitInfo)
+    {
+        HitInfo hitInfoReal = (hitInfo as HitInfo);
+        Controller.Ins.DrawZombieHitBlood(hitInfoReal.rayCastInfo.point);
+        if (hitInfoReal.hitGun != Constants.ZCGun.Type1)
+        {
+            return;
+        }
+
+        if(isFleeing)
+        {
+            return;
+        }
+
+        if(hitInfoReal == null || hitInfoReal.tagData == null
+            || !hitInfoReal.tagData.ContainsKey(HitInfo.hitZombie))
+        {
+            return;
+        }
+
+        object data = hitInfoReal.tagData[HitInfo.hitZombie];
+        BaseZombie bss = (data as BaseZombie);
+        if(bss == null || bss != this)
+        {
+            return;
+        }
+
+        if(CanFlee())
+        {
+            hp = 0f;
+        }
+
+        if (hp <= 0f)
+        {
+            agent.enabled = false;
+            ChangeAnimToGetHit();
+            Invoke("Flee", 1f);
+            isFleeing = true;
+        }
+    }
+
+    public override void ApplyExplosion(Vector3 explosionPoint, float maxForce)
+    {
+        greandeEffected++;
+
+        base.agent.enabled = false;
+        ChangeAnimToGetHit();
+        if (CanFlee())
+        {
+            isFleeing = true;
+            Invoke("Flee", 1f);
+        }
+        else
+        {
+            Invoke("ReEngage", 1f);
+        }
+    }
+
+    private void ReEngage()
+    {
+        base.agent.enabled = true;
+        agent.stoppingDistance = reachePlayerStoppingDst;
+        agent.destination = FindPlayerPosition();
+        ChangeAnimToRun();
+    }
+
+    private void Flee()
+    {
+        GameObject[] gbList = GameObject.FindGameObjectsWithTag(Constants.Tag_MarkPoint);
+        List<GameObject> flmpList = new List<GameObject>();
+        foreach (GameObject master in gbList)
+        {
+            if(master.name.Contains(Constants.Tag_MarkPoint_NemesisFlee))
+            {
+               flmpList.Add(master);
+            }
+        }
+
+        base.agent.enabled = true;
+        agent.destination = flmpList[0].transform.position;
+        agent.stoppingDistance = 2f;
+        ChangeAnimToRun();
+    }
+
+    internal void StartToDrop()
+    {
+        GetComponent<Rigidbody>().useGravity = true;
+    }
+
+    private void ChangeAnimToGetHit()
+    {
+        animator.SetTrigger("GetHit");
+    }
+
+    void Update()
+    {
+        CheckForLanding();
+        ProcessReachedPlayer();
+        ProcessReachedFleePoint();
+    }
+
+    private void ProcessReachedFleePoint()
+    {
+        if (!isFleeing)
+        {
+            return;
+        }
+
+        if (agent == null)
+        {
+            return;
+        }
+
+        if (reachedFleePoint)
+        {
+            return;
+        }
+
+        if (GameUtils.Ins.IsReachedDestination(agent, 2f))
+        {
+            reachedFleePoint = true;
+            EventManager.fire(Constants.ZCEvent.NemesisReachedFleePoint.ToString());
+            Destroy(gameObject);
+        }
+        return;
+    }
+
+    private void ProcessReachedPlayer()
+    {
+        if (isFleeing)
+        {
+            return;
+        }
+
+        if (agent == null)
+        {
+            return;
+        }
+
+        if (reachedPlayer)
+        {
+            return;
+        }
+
+        if (GameUtils.Ins.IsReachedDestination(agent, reachePlayerStoppingDst))
+        {
+            reachedPlayer = true;
+            ChangeAnimToIdle();
+            float interval = Random.Range(minSmashInterval, maxnSmashInterval);
+            Invoke("RandomSmash", interval);
+        }
+    }
+
+    private void RandomSmash()
+    {
+        if (this == null)
+        {
+            return;
+        }
+        if (isFleeing)
+        {
+            return;
+        }
+        if (Controller.Ins.GetPlayer().IsDead())
+        {
+            return;
+        }
+
+        float interval = Random.Range(minSmashInterval, maxnSmashInterval);
+        Invoke("RandomSmash", interval);
+
+        animator.SetTrigger("Smash");
+        Invoker.invoke(() =>
+        {
+            if (isFleeing)
+            {
+                return;
+            }
+
+            // Trigger on hit
+            EventManager.fire(Constants.ZCEvent.PlayerGetHit.ToString(), hitPlayerInfo);
+            currentHPTakenFromPlayer += hitPlayerInfo.dmg;
+            return;
+        }, 0.66f);
+    }
+
+    private void ChangeAnimToIdle()
+    {
+        animator.SetTrigger("Idle");
+    }
+
+    private void CheckForLanding()
+    {
+        if (!landing)
+        {
+            if (transform.position.y <= 4f)
+            {
+                landing = true;
+                ProcessOnLanded();
+            }
+        }
+    }
+
+    private void ProcessOnLanded()
+    {
+        EnableAllCollider(true);
+        ChangeAnimToLanding();
+        ActiveBlobShadow(true);
+        PlayDustFx();
+        PrepareForAtk();
+        Invoke("StartAtk", 1f);
+        EventManager.fire(Constants.ZCEvent.NemesisLanded.ToString());
+    }
+
+    private void StartAtk()
+    {
+        ChangeAnimToRun();
+    }
+
+    private void ChangeAnimToRun()
+    {
+        animator.SetTrigger("Run");
+    }
+
+    private void PrepareForAtk()
+    {
+        agent = GetComponent<NavMeshAgent>();
+        agent.enabled = true;
+        agent.stoppingDistance = reachePlayerStoppingDst;
+        agent.destination = FindPlayerPosition();
+        GetComponent<BoxCollider>().enabled = false;
+        GetComponent<Rigidbody>().isKinematic = true;
+    }
+
+    private Vector3 FindPlayerPosition()
+    {
+        GameObject player = GameObject.FindGameObjectWithTag(Constants.Tag_Player);
+        return player.transform.position;
+    }
+
+    private void PlayDustFx()
+    {
+        GameObject effect = Instantiate(ResourceLoader.Ins.Load<Object>("Fx/GrenadeExplo")) as GameObject;
+        Vector3 petPos = transform.position;
+        petPos.y = 0f;
+        effect.transform.position = petPos;
+    }
+
+    private void ChangeAnimToLanding()
+    {
+        animator.SetTrigger("Landing");
+    }
+
+    void OnAnimatorMove()
+    {
+        if (agent == null)
+        {
+            return;
+        }
+        
+        agent.speed = (animator.deltaPosition / Time.deltaTime).magnitude;
+    }
+
+    public override Constants.ZCZombie GetZombieType()
+    {
+        Constants.ZCZombie type = Constants.ZCZombie.Nemesis;
+        return type;
+    }
+
+    protected override void PerformDeadAnim(HitInfo hitInfo)
+    {
+        ChangeAnimToGetHit();
+        Invoke("Flee", 1f);
+        isFleeing = true;
+    }
+
+    internal override void LostHP(float damage)
+    {
+        if(CanFlee())
+        {
+            hp = 0f;
+        }
+    }
+
+    private bool CanFlee()
+    {
+        return (currentHPTakenFromPlayer >= hpTakenRequireFromPlayer)
+            || (greandeEffected >= grenadeToKill)
+            || (teslaShotTaken >= teslaShotRequire);
+    }
+
+    public void HitByTesla()
+    {
+        teslaShotTaken++;
+    }
+}

@@ -1,0 +1,161 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class Trainer : MonoBehaviour
+{
+    public Transform spawnPoints;
+    List<Transform> listNubs = new List<Transform>();
+    int dummyShoted;
+    float elapsedTime;
+    int remainTraingLife = 3;
+    List<float> spawnSpeeds = new List<float> {
+        5f,
+        4f,
+        3.5f,
+        3f,
+        2.7f,
+        2.5f,
+        2.2f,
+        1,
+        .8f
+    };
+
+    bool stopSpawn;
+
+    // Use this for initialization
+    void Start()
+    {
+        SoundPlayer.Ins.TransitionToMusic(Constants.ZCSound.MainTheme2.ToString(), 2);
+        Boosts.Ins.isInfinitedBullet = true;
+        Boosts.Ins.isNoReload = true;
+
+        foreach (Transform nub in spawnPoints)
+        {
+            listNubs.Add(nub);
+        }
+
+        Invoke("Spawn", 1);
+
+        EventManager.registerIfNotRegister(Constants.ZCEvent.OnBiaGetHit.ToString(), (object _bia) =>
+        {
+            Bia bia = _bia as Bia;
+            if (bia.IsCivilian())
+            {
+                stopSpawn = true;
+                MissionFailed("Do not shoot cillivian !!!");
+                SoundPlayer.Ins.playSound(Constants.ZCSound.FemaleCilivianGetHit.ToString());
+            }
+            else
+            {
+                dummyShoted++;
+            }
+        }
+        );
+
+        EventManager.registerIfNotRegister(Constants.ZCEvent.OnBiaShowedDown.ToString(), (object _bia) =>
+        {
+            Bia bia = _bia as Bia;
+
+            if (!bia.IsHitted() && !bia.IsCivilian())
+            {
+                remainTraingLife--;
+                IngameHUD.Ins.OnPlayerGetHit();
+                IngameHUD.Ins.SetTrainingLife(remainTraingLife);
+
+                if (remainTraingLife == 0)
+                {
+                    MissionFailed();
+                }
+            }
+
+            var nub = bia.GetNub();
+
+            Invoker.invoke(() =>
+            {
+                listNubs.Add(nub);
+            }, 1);
+            Destroy(bia.gameObject);
+        }
+        );
+
+    }
+
+    private void MissionFailed(string addText = "")
+    {
+        IngameHUD.Ins.ShowMissionFailed(addText);
+        Invoker.invoke(() =>
+        {
+            MissionResultData.Ins.missionType = Constants.MissionType.ShootDummy;
+            MissionResultData.Ins.dummyShoted = dummyShoted;
+            PlayerSave.Ins.AddDollar(Configurator.Ins.GetRewardDollarForShotDummy(dummyShoted));
+            PlayerSave.Ins.Save();
+            SceneManager.LoadScene("Menu");
+        }, 3);
+    }
+
+    void Spawn()
+    {
+
+        if (stopSpawn)
+        {
+            return;
+        }
+
+        if (listNubs.Count == 0)
+        {
+            return;
+        }
+
+        int rand = UnityEngine.Random.Range(1, 5);
+        int rand2 = Random.Range(0, listNubs.Count);
+
+        var bia = (Instantiate(ResourceLoader.Ins.Load<Object>("Bia/bia" + rand, true)) as GameObject).
+            GetComponent<Bia>();
+
+        var nub = listNubs[rand2];
+
+        bool isCivi = false;
+        if (rand == 2)
+        {
+            isCivi = true;
+        }
+
+        bia.SetParentNub(nub);
+
+        bia.transform.position = new Vector3(nub.position.x, -6.64f, nub.position.z);
+
+        float timeToShow = UnityEngine.Random.Range(3f,5);
+
+        bia.SetShow(1, timeToShow, isCivi);
+
+        listNubs.Remove(nub);
+
+        float randTime = UnityEngine.Random.Range(-0.1f, 0.1f);
+
+        int spawnIndex = (int)(elapsedTime / 10);
+
+        spawnIndex = Mathf.Min(spawnIndex, spawnSpeeds.Count - 1);
+
+        Invoke("Spawn", spawnSpeeds[spawnIndex] + spawnSpeeds[spawnIndex] * randTime);
+
+        if (isCivi)
+        {
+            return;
+        }
+
+        int rand3 = UnityEngine.Random.Range(1, 5);
+
+        string zoSpawnStr = "ZombieSpawn" + rand3;
+
+        SoundPlayer.Ins.playSound(zoSpawnStr);
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+
+        elapsedTime += Time.deltaTime;
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Motor : MonoBehaviour {
+    
+    public virtual void MoveTo(Vector3 pos)
+    {
+
+    }
+}

@@ -1,0 +1,103 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+public class Turrel : MonoBehaviour
+{
+    protected BaseZombie enemyTarget;
+
+    protected virtual void Start()
+    {
+        targetHandle = GetTurrelTargetHandle();
+        this.dmg = 10f;
+        this.fireRate = 0.25f;
+
+        InvokeRepeating("FindAndDestroyZ", 1, 1);
+    }
+
+    protected void FindAndDestroyZ()
+    {
+        if (enemyTarget == null)
+        {
+            enemyTarget = FindEnemyTarget();
+
+            if (enemyTarget != null)
+            {
+                LeanTween.move(targetHandle.gameObject, enemyTarget.transform, 1).setOnComplete(() =>
+                {
+                    snapedToTarget = true;
+                    Fire(enemyTarget);
+                });
+            }
+        }
+    }
+
+    private BaseZombie FindEnemyTarget()
+    {
+        List<BaseZombie> luZos = EventManager.Request<List<BaseZombie>>(Constants.ZCEvent.Request_GetAllZombieInMap.ToString());
+
+        if (luZos == null)
+        {
+            return null;
+        }
+
+        if (luZos.Count > 0)
+        {
+            BaseZombie closestTarget = luZos.First();
+            float currentdistance = float.MaxValue;
+
+            foreach (BaseZombie bz in luZos)
+            {
+                if (bz.IsDead())
+                {
+                    continue;
+                }
+
+                float dist = Vector3.SqrMagnitude(transform.position - bz.transform.position);
+
+                if (dist < currentdistance)
+                {
+                    currentdistance = dist;
+                    closestTarget = bz;
+                }
+            }
+
+            return closestTarget;
+        }
+
+        return null;
+    }
+
+
+    protected bool snapedToTarget;
+
+    private Transform targetHandle;
+
+    protected float dmg;
+    protected float fireRate = 0.25f;
+
+    private void Fire(object data)
+    { 
+    }
+
+    protected virtual void PerformFire(object data)
+    {
+    }
+
+    protected virtual Transform GetTurrelTargetHandle()
+    {
+        return null;
+    }
+
+    protected virtual void Update()
+    {
+        if (snapedToTarget)
+        {
+            if (enemyTarget != null)
+            {
+                targetHandle.position = enemyTarget.transform.position;
+            }
+        }
+    }
+
+}
