@@ -280,7 +280,7 @@ public class IngameHUD : MonoBehaviour {
 
 		int remainBullet = gun.RemainBullet();
 		int maxBullet = gunSave.currentBullet;
-		if (Mapping.GetWeaponType (gun.GetWeaponName ()) == Constants.ZCWeaponType.Melee) {
+		if (Mapping.GetWeaponType (gun.GetWeaponName ()) == Constants.WeaponType.Melee) {
 			remainBullet = -1;
 			maxBullet = -1;
 		}

@@ -66,7 +66,7 @@ public class Nemesis : BaseZombie
     {
         HitInfo hitInfoReal = (hitInfo as HitInfo);
         Controller.Ins.DrawZombieHitBlood(hitInfoReal.rayCastInfo.point);
-        if (hitInfoReal.hitGun != Constants.ZCGun.Type1)
+        if (hitInfoReal.hitGun != Constants.ZCWeapon.Tesla)
         {
             return;
         }

@@ -197,7 +197,7 @@ public class ZombieLander : Zombies
             if (prop.hp <= 0)
             {
                 HideLimp(hitAnimInt);
-                if (affectedData.shotByBulletType == Constants.BulletType.Normal)
+                if (affectedData.shotByBulletType == Constants.BulletType.Midium)
                 {
                     animator.SetTrigger("Dead");
                     animator.SetInteger("DeadType", dead_back);

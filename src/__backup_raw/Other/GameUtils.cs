@@ -23,7 +23,7 @@ public class GameUtils : MonoBehaviour
     }
 
 	public void HandleTapjoyCallBack(Constants.Error error) {
-		if (error == Constants.Error.NoInternet) {
+		if (error == Constants.Error.NoInternetConnection) {
 			Ins.ShowDialogNoInternetConnection();
 		} else if (error == Constants.Error.CanNotConnectToAdServer) {
 			Ins.ShowDialogCannotConnectToAdServer ();

@@ -43,7 +43,7 @@ public class InventoryScene : MonoBehaviour
 
         btnFight.onClick.AddListener(delegate {
             SetBoostInfo();
-            DialogMan.Ins.ShowWaiting(true, 10f);
+            DialogMan.Ins.ShowWaiting(true, 10);
             Invoker.invoke(delegate {
                 if (Boosts.Ins.GetBoostFireRate() != 1f)
                 {

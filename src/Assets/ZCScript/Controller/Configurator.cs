@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using IAP;
+using static IAP;
 using UnityEngine.Purchasing;
 
 public class Configurator : MonoBehaviour
@@ -446,7 +446,7 @@ public class Configurator : MonoBehaviour
                 GunConfigurator gun         = new GunConfigurator();
                 gun.rankRequire             = 0;
                 gun.buyNowGold              = 0;
-                gun.baseGunProperties       = new GunTechnicalProperties(14, 30, 0.167f, 2.5f);
+                gun.baseGunProperties       = new GunTechnicalProperties(14, 30, 0.167f, 2.5f, 2f);
                 gun.bulletPack              = 30;
                 gun.bulletPrice             = 12;
                 gun.clipSize                = 30;
@@ -467,7 +467,7 @@ public class Configurator : MonoBehaviour
                 GunConfigurator gun         = new GunConfigurator();
                 gun.rankRequire             = 2;
                 gun.buyNowGold              = GetSaleOffGoldPrice(750);
-                gun.baseGunProperties       = new GunTechnicalProperties(24, 30, 0.167f, 2.5f);
+                gun.baseGunProperties       = new GunTechnicalProperties(24, 30, 0.167f, 2.5f, 2f);
                 gun.bulletPack              = 40;
                 gun.bulletPrice             = 12;
                 gun.clipSize                = 40;
@@ -720,7 +720,7 @@ public class Configurator : MonoBehaviour
                     if ( turrelUpgradeCfg == null )
                     {
                         turrelUpgradeCfg = new List<BaseUpgradeCfg.OutPostUpgradeCfg>();
-                        turrelUpgradeCfg.Add(new BaseUpgradeCfg.OutPostUpgradeCfg(Constants.OutPostUpgradeID.basicTurrel, 220, "Basic but reliable turrel used in WW II.", new BaseUpgradeCfg.BasicInfo(10, 1), new List<BaseUpgradeCfg.UpgradeLevelUpInfo>(){
+                        turrelUpgradeCfg.Add(new BaseUpgradeCfg.OutPostUpgradeCfg(Constants.OutPostUpgradeID.BasicTurrel, 220, "Basic but reliable turrel used in WW II.", new BaseUpgradeCfg.BasicInfo(10, 1), new List<BaseUpgradeCfg.UpgradeLevelUpInfo>(){
                             new BaseUpgradeCfg.UpgradeLevelUpInfo( 0.2f, 0.1f, 10000 ),
                             new BaseUpgradeCfg.UpgradeLevelUpInfo( 0.3f, 0.2f, 20000 ),
                             new BaseUpgradeCfg.UpgradeLevelUpInfo( 0.45f, 0.3f, 30000 )
@@ -750,7 +750,7 @@ public class Configurator : MonoBehaviour
                     if ( wallUpgradeCfg == null )
                     {
                         wallUpgradeCfg = new List<BaseUpgradeCfg.OutPostUpgradeCfg>();
-                        wallUpgradeCfg.Add(new BaseUpgradeCfg.OutPostUpgradeCfg(Constants.OutPostUpgradeID.basicWall, 220, "Basic but reliable turrel used in WW II.", new BaseUpgradeCfg.BasicInfo(10), new List<BaseUpgradeCfg.UpgradeLevelUpInfo>(){
+                        wallUpgradeCfg.Add(new BaseUpgradeCfg.OutPostUpgradeCfg(Constants.OutPostUpgradeID.BasicWall, 220, "Basic but reliable turrel used in WW II.", new BaseUpgradeCfg.BasicInfo(10), new List<BaseUpgradeCfg.UpgradeLevelUpInfo>(){
                             new BaseUpgradeCfg.UpgradeLevelUpInfo( 0.2f, 10000 ),
                             new BaseUpgradeCfg.UpgradeLevelUpInfo( 0.3f, 20000 ),
                             new BaseUpgradeCfg.UpgradeLevelUpInfo( 0.45f, 30000 )

@@ -14,7 +14,7 @@ public class Fx {
         LeanTween.value(text.gameObject, fromValue_int, value, duration).setOnUpdate((float newValue) => {
             int intValue = (int)newValue;
             if (commaSep) {
-                text.SetText(intValue.ToCommaSeperate()+string.Empty,false);
+                text.SetText(Utils.ToCommaSeperate(intValue)+string.Empty,false);
             }
             else {
                 text.SetText(intValue + string.Empty,false);

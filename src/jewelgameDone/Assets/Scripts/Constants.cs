@@ -37,7 +37,7 @@ public class Constants
 	public static float TurrelBulletFlySpeed = 50f;
 
 	
-	
+	public enum ZCSceneName {Menu};
 	public enum AffectZombieType {GetShot, GetSlash};
 
 	public enum ZCEvent
@@ -253,7 +253,7 @@ public class Constants
 		EliteTurrel,
 		EpicTurrel,
 		BasicWall,
-		Drone
+		Drone, firerateTurrel_1, firerateTurrel_2, firerateTurrel_4
 	}
 
 	public enum PlacementName

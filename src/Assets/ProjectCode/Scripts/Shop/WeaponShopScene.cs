@@ -95,7 +95,7 @@ public class WeaponShopScene : MonoBehaviour
             GunInShop gun = (Instantiate(ResourceLoader.Ins.GetMiscResource(Constants.ZCResName.GunInShop.ToString())) as GameObject).GetComponent<GunInShop>();
             GunSave gunSave = PlayerSave.Ins.GetPlayerWeapon(weapons[i].weaponName);
             Sprite gunSprite = ResourceLoader.Ins.Load<Sprite>("UI/WeaponInShop/" + Mapping.GetWeaponSprite(weapons[i].weaponName), true);
-            gun.SetInfo(Mapping.GetGunName(weapons[i].weaponName), gunSprite, idx: i, owned: gunSave != null, equipped: gunSave != null && gunSave.equipped);
+            gun.SetInfo(Mapping.GetGunName(weapons[i].weaponName), gunSprite, gunIdx: i, owned: gunSave != null, equiped: gunSave != null && gunSave.equipped);
             gun.transform.SetParent(bottomGunContent);
             gun.transform.localPosition = Vector3.zero;
             gun.transform.localScale = Vector3.one;

@@ -38,7 +38,7 @@ public class DialogConfirmBuy : MonoBehaviour
 		this.boostInfo = Configurator.Ins.GetBoosItem (boostItem);
 		path += Mapping.GetBoostSpriteName (boostItem);
 		var txt = new LanString (boostInfo.description);
-		if (boostItem == Constants.BoostItem.AutoAim || boostItem == Constants.BoostItem.NoReload || boostItem == Constants.BoostItem.X2Dollar || boostItem == Constants.BoostItem.X2Exp) {
+		if (boostItem == Constants.BoostItem.InfiniteBullet || boostItem == Constants.BoostItem.NoReload || boostItem == Constants.BoostItem.X2Dollar || boostItem == Constants.BoostItem.X2Exp) {
 			txt.txt = "This is permanent boost. \n" + txt.txt;
 		}
 		txtInfo.SetText (txt);

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using VacuumShaders.TheAmazingWireframeShader;
 using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -240,7 +239,7 @@ public class Controller : MonoBehaviour
                 GameObject goCost = GameObject.Instantiate(ResourceLoader.Ins.Load<UnityEngine.Object>("UI/PriceCost", true)) as GameObject;
                 Transform priceCost = goCost.transform.FindDeepChild("PriceCost");
                 goCost.transform.FindDeepChild("IconDollar").gameObject.SetActive(true);
-                goCost.transform.FindDeepChild("Amount").GetComponent<CText>().SetText(actFlag: false, text: "-" + weaponCfg.bulletPrice);
+                goCost.transform.FindDeepChild("Amount").GetComponent<CText>().SetText(needToTranslate: false, key: "-" + weaponCfg.bulletPrice);
                 goCost.transform.SetParent(canvasRect);
                 Transform gunObj = IngameHUD.Ins.transform.FindDeepChild("Gun");
                 goCost.transform.localPosition = gunObj.transform.localPosition;
@@ -351,7 +350,7 @@ public class Controller : MonoBehaviour
 
         if (missionAlreadyCompleted)
         {
-            PlayerSave.PlayerMissionEventData dataEvent = PlayerSave.Ins.GetOrCreateMissionRedoData(chooseMap.level);
+            PlayerSave.MissionRedoData dataEvent = PlayerSave.Ins.GetOrCreateMissionRedoData(chooseMap.level);
             dataEvent.doTime++;
             SchedulePlayerSave();
         }
@@ -562,7 +561,7 @@ public class Controller : MonoBehaviour
             //initialize values
             canvasRect = GameObject.Find("Canvas").GetComponent<RectTransform>();
             player = GameObject.Find("PlayerContainer").GetComponent<Player>();
-            player.CreateWeapon(gun1st: PlayerSave.Ins.GetGunAtSlot(1), gun2nd: PlayerSave.Ins.GetGunAtSlot(2));
+            player.CreateWeapon(firstWeapon: PlayerSave.Ins.GetGunAtSlot(1), secondWeapon: PlayerSave.Ins.GetGunAtSlot(2));
         }
 
         if (scene.name == "Training")

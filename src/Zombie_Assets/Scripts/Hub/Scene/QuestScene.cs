@@ -99,7 +99,7 @@ public class QuestScene : MonoBehaviour
 
     void OnClickGo(QuestModel iQuestModel)
     {
-        if (iQuestModel.questType == Constants.QuestType.InviteFriend)
+        if (iQuestModel.questType == Constants.QuestType.InviteFriends)
         {
             if (!FB.IsInitialized)
             {

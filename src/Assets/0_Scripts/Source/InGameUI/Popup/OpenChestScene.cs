@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
-using MapDataParser;
+using static MapDataParser;
 
 public class OpenChestScene : MonoBehaviour {
 	public static bool isMissionRedo = false;

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using UnityEngine.UI;
 using UnityEngine.Purchasing;
-using Tapjoy;
 
 public class DialogSaleOff : MonoBehaviour {
 	string productToBuy = "cash3";

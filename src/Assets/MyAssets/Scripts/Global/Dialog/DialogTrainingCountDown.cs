@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using UnityEngine.UI;
-using Tapjoy;
 public class DialogTrainingCountDown : MonoBehaviour {
 	public CText countDownTime;
 	public Button btnOK;

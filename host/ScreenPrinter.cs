@@ -1,0 +1,33 @@
+// The host's `screen` command: prints every active Text, button, toggle and slider under each Canvas.
+using System;
+using System.Globalization;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class ScreenPrinter
+{
+	public static string PathOf(GameObject g)
+	{
+		string path = g.name;
+		for (Transform t = g.transform.parent; t != null; t = t.parent) path = t.name + "/" + path;
+		return path;
+	}
+
+	public static void Print()
+	{
+		Console.WriteLine("scene: " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+		foreach (GameObject g in Engine.HierarchyOrder())
+		{
+			if (!g.activeInHierarchy || g.GetComponentInParent<Canvas>() == null) continue;
+			string path = PathOf(g);
+			Text text = g.GetComponent<Text>();
+			if (text != null && text.enabled) Console.WriteLine(path + ": " + text.text);
+			Button b = g.GetComponent<Button>();
+			if (b != null) Console.WriteLine(path + " [button" + (b.IsInteractable() ? "" : ", not interactable") + "]");
+			Toggle tg = g.GetComponent<Toggle>();
+			if (tg != null) Console.WriteLine(path + " [toggle " + (tg.isOn ? "on" : "off") + "]");
+			Slider s = g.GetComponent<Slider>();
+			if (s != null) Console.WriteLine(path + " [slider " + s.value.ToString(CultureInfo.InvariantCulture) + "]");
+		}
+	}
+}

@@ -1,0 +1,107 @@
+// Stand-in for UnityEngine.AI.NavMeshAgent (Unity engine, not available on .NET): moves straight toward its destination, no navmesh.
+using System;
+
+namespace UnityEngine.AI
+{
+	public class NavMeshAgent : Behaviour
+	{
+		public float speed = 3.5f;
+		public float angularSpeed = 120f;
+		public float acceleration = 8f;
+		public float stoppingDistance;
+
+		[NonSerialized] bool pathSet;
+		[NonSerialized] Vector3 target;
+		[NonSerialized] float remaining;
+		[NonSerialized] Vector3 moveVelocity;
+		[NonSerialized] Vector3 wantedVelocity;
+		[NonSerialized] bool velocityGiven;
+
+		public Vector3 destination
+		{
+			get { return pathSet ? target : transform.position; }
+			set { SetDestination(value); }
+		}
+
+		public bool hasPath { get { return pathSet; } }
+		public bool pathPending { get { return false; } }
+		public float remainingDistance { get { return pathSet ? remaining : 0f; } }
+		public Vector3 desiredVelocity { get { return wantedVelocity; } }
+
+		// Setting it overrides the speed of the next step (root motion), as in Unity.
+		public Vector3 velocity
+		{
+			get { return moveVelocity; }
+			set
+			{
+				moveVelocity = value;
+				velocityGiven = true;
+			}
+		}
+
+		public bool SetDestination(Vector3 target)
+		{
+			if (!enabled || !gameObject.activeInHierarchy)
+				return false;
+			this.target = target;
+			pathSet = true;
+			remaining = Vector3.Distance(transform.position, target);
+			return true;
+		}
+
+		public void ResetPath()
+		{
+			pathSet = false;
+			moveVelocity = Vector3.zero;
+			wantedVelocity = Vector3.zero;
+		}
+
+		public bool Warp(Vector3 newPosition)
+		{
+			transform.position = newPosition;
+			if (pathSet)
+				remaining = Vector3.Distance(newPosition, target);
+			return true;
+		}
+
+		static float Usable(float s)
+		{
+			return s > 0f && !float.IsInfinity(s) ? s : 0f;
+		}
+
+		protected internal override void EngineUpdate()
+		{
+			float dt = Time.deltaTime;
+			bool given = velocityGiven;
+			velocityGiven = false;
+			if (!pathSet || dt <= 0f)
+				return;
+			Vector3 pos = transform.position;
+			Vector3 to = target - pos;
+			float dist = to.magnitude;
+			float wanted = Usable(speed);
+			float stepSpeed = given ? Usable(moveVelocity.magnitude) : wanted;
+			remaining = dist;
+			if (dist <= stoppingDistance || dist < 1e-5f)
+			{
+				moveVelocity = Vector3.zero;
+				wantedVelocity = Vector3.zero;
+				return;
+			}
+			Vector3 dir = to / dist;
+			wantedVelocity = dir * wanted;
+			if (stepSpeed == 0f)
+			{
+				moveVelocity = Vector3.zero;
+				return;
+			}
+			float step = Math.Min(stepSpeed * dt, dist);
+			transform.position = pos + dir * step;
+			remaining = dist - step;
+			moveVelocity = dir * (step / dt);
+			Vector3 flat = new Vector3(dir.x, 0f, dir.z);
+			if (flat.sqrMagnitude > 1e-8f)
+				transform.rotation = Quaternion.LookRotation(flat);
+		}
+	}
+}

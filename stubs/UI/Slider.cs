@@ -1,0 +1,51 @@
+// Stand-in for UnityEngine.UI.Slider (Unity UI, not available on .NET; no dragging of the handle).
+using UnityEngine;
+using UnityEngine.Events;
+
+namespace UnityEngine.UI
+{
+    public class Slider : Selectable
+    {
+        public class SliderEvent : UnityEvent<float>
+        {
+        }
+
+        float m_MinValue = 0f;
+        float m_MaxValue = 1f;
+        float m_Value;
+        SliderEvent m_OnValueChanged = new SliderEvent();
+
+        public SliderEvent onValueChanged
+        {
+            get { return m_OnValueChanged; }
+            set { m_OnValueChanged = value; }
+        }
+
+        public float minValue
+        {
+            get { return m_MinValue; }
+            set { m_MinValue = value; Set(m_Value); }
+        }
+
+        public float maxValue
+        {
+            get { return m_MaxValue; }
+            set { m_MaxValue = value; Set(m_Value); }
+        }
+
+        public virtual float value
+        {
+            get { return m_Value; }
+            set { Set(value); }
+        }
+
+        void Set(float input)
+        {
+            float newValue = Mathf.Clamp(input, m_MinValue, m_MaxValue);
+            if (m_Value == newValue)
+                return;
+            m_Value = newValue;
+            m_OnValueChanged.Invoke(newValue);
+        }
+    }
+}
