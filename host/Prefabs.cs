@@ -8,6 +8,10 @@ public static partial class Prefabs
 	public static void Register()
 	{
 		Engine.RegisterPrefab("Controller", Controller);
+		RegisterMenu();
+		RegisterShop();
+		RegisterBattle();
+		RegisterZombies();
 	}
 
 	// The persistent "Controller" prefab that Creator instantiates: the game's singletons live on it.

@@ -7,10 +7,6 @@ public static partial class Scenes
 	public static void Register()
 	{
 		Engine.RegisterScene("Menu", Menu);
-	}
-
-	static void Menu()
-	{
-		Build.Go("Creator", null, typeof(Creator));
+		RegisterBattleScenes();
 	}
 }
