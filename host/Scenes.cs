@@ -8,5 +8,6 @@ public static partial class Scenes
 	{
 		Engine.RegisterScene("Menu", Menu);
 		RegisterBattleScenes();
+		RegisterOtherScenes();
 	}
 }
