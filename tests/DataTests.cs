@@ -49,4 +49,15 @@ public class DataTests
 			Assert.Equal(3, save.GetListPlayerItems().Single(i => i.itemID == 0).amount);
 		}
 	}
+
+	[Fact]
+	public void RemoteSettingsKeepTheBundledDataAndAnalyticsReachTheStandIn()
+	{
+		using (HostRun host = new HostRun())
+		{
+			string output = host.Run("wait 11;quit");
+			Assert.Contains("Analytics event LogMoney {Gold=", output);
+			Assert.DoesNotContain("missionConfieFileJson", host.Prefs);
+		}
+	}
 }

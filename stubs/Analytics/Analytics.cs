@@ -1,6 +1,7 @@
-// Stand-in for UnityEngine.Analytics.Analytics (Unity Analytics): no back end; each custom event is kept in StandInEvents.
+// Stand-in for UnityEngine.Analytics.Analytics (Unity Analytics): no back end; each custom event goes to the log.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine.Analytics
 {
@@ -8,16 +9,14 @@ namespace UnityEngine.Analytics
 
 	public static class Analytics
 	{
-		public static readonly List<KeyValuePair<string, Dictionary<string, object>>> StandInEvents = new List<KeyValuePair<string, Dictionary<string, object>>>();
-
 		public static AnalyticsResult CustomEvent(string customEventName, IDictionary<string, object> eventData)
 		{
 			if (string.IsNullOrEmpty(customEventName))
 			{
 				throw new ArgumentException("Cannot set custom event name to an empty or null string");
 			}
-			Dictionary<string, object> data = eventData == null ? null : new Dictionary<string, object>(eventData);
-			StandInEvents.Add(new KeyValuePair<string, Dictionary<string, object>>(customEventName, data));
+			string data = eventData == null ? "" : string.Join(", ", eventData.Select(kv => kv.Key + "=" + kv.Value));
+			Debug.Log("Analytics event " + customEventName + " {" + data + "}");
 			return AnalyticsResult.Ok;
 		}
 	}

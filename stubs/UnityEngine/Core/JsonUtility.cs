@@ -27,7 +27,26 @@ namespace UnityEngine
 				JsonProperty p = base.CreateProperty(member, memberSerialization);
 				p.Readable = true;
 				p.Writable = true;
+				p.ValueProvider = new NeverNull(p.ValueProvider, ((FieldInfo)member).FieldType);
 				return p;
+			}
+
+			// Unity writes a null string as "", a null list or array as [] and a null serializable object with its defaults.
+			class NeverNull : IValueProvider
+			{
+				readonly IValueProvider inner;
+				readonly Type type;
+				public NeverNull(IValueProvider inner, Type type) { this.inner = inner; this.type = type; }
+				public void SetValue(object target, object value) { inner.SetValue(target, value); }
+
+				public object GetValue(object target)
+				{
+					object v = inner.GetValue(target);
+					if (v != null) return v;
+					if (type == typeof(string)) return "";
+					if (type.IsArray) return Array.CreateInstance(type.GetElementType(), 0);
+					return type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null ? Activator.CreateInstance(type, true) : null;
+				}
 			}
 
 			static bool Serializable(Type t)
