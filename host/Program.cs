@@ -12,16 +12,13 @@ public static class Program
 {
 	public static int Main(string[] args)
 	{
-		string scene = "Menu";
+		string scene = "Menu", data = "PlayerData";
 		for (int i = 0; i < args.Length - 1; i++)
 		{
-			if (args[i] == "--data") Engine.DataPath = Path.GetFullPath(args[i + 1]);
+			if (args[i] == "--data") data = args[i + 1];
 			if (args[i] == "--scene") scene = args[i + 1];
 		}
-		Prefabs.Register();
-		Scenes.Register();
-		Engine.LoadSceneNow(scene);
-		Run(2);
+		Boot(data, scene);
 		string line;
 		while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
 		{
@@ -34,12 +31,21 @@ public static class Program
 		return 0;
 	}
 
+	public static void Boot(string data, string scene)
+	{
+		Engine.DataPath = Path.GetFullPath(data);
+		Prefabs.Register();
+		Scenes.Register();
+		Engine.LoadSceneNow(scene);
+		Run(2);
+	}
+
 	static void Run(int frames)
 	{
 		for (int i = 0; i < frames && !Engine.QuitRequested; i++) Engine.Step();
 	}
 
-	static void Execute(string line)
+	public static void Execute(string line)
 	{
 		string[] p = line.Split(new[] { ' ' }, 2);
 		string cmd = p[0];
@@ -80,6 +86,9 @@ public static class Program
 				break;
 			case "screen":
 				ScreenPrinter.Print();
+				break;
+			case "show":
+				ScreenPrinter.Show(arg);
 				break;
 			case "quit":
 				Engine.Quit();

@@ -30,4 +30,19 @@ public static class ScreenPrinter
 			if (s != null) Console.WriteLine(path + " [slider " + s.value.ToString(CultureInfo.InvariantCulture) + "]");
 		}
 	}
+
+	// `show NAME`: the active object's world position, and the points of its LineRenderer; "none" when it is gone or inactive.
+	public static void Show(string name)
+	{
+		foreach (GameObject g in Engine.HierarchyOrder())
+		{
+			if (!g.activeInHierarchy || (PathOf(g) != name && g.name != name)) continue;
+			string line = PathOf(g) + ": " + g.transform.position;
+			LineRenderer lr = g.GetComponent<LineRenderer>();
+			if (lr != null) for (int i = 0; i < lr.numPositions; i++) line += " " + lr.GetPosition(i);
+			Console.WriteLine(line);
+			return;
+		}
+		Console.WriteLine(name + ": none");
+	}
 }

@@ -2,6 +2,8 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Text;
+using System.Threading;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -24,15 +26,41 @@ public sealed class HostRun : IDisposable
 		psi.RedirectStandardOutput = true;
 		psi.RedirectStandardError = true;
 		psi.WorkingDirectory = AppContext.BaseDirectory;
+		StringBuilder output = new StringBuilder();
 		using (Process p = Process.Start(psi))
 		{
-			p.StandardInput.Write(commands.Replace(";", "\n") + "\n");
+			p.OutputDataReceived += (s, e) => { if (e.Data != null) lock (output) output.AppendLine(e.Data); };
+			p.ErrorDataReceived += (s, e) => { if (e.Data != null) lock (output) output.AppendLine(e.Data); };
+			p.BeginOutputReadLine();
+			p.BeginErrorReadLine();
+			int screens = 0;
+			foreach (string command in commands.Split(';'))
+			{
+				// "pause S": the player's own real time once the host has shown every screen asked so far.
+				if (command.StartsWith("pause "))
+				{
+					for (int i = 0; i < 600 && Count(output, "scene: ") < screens; i++) Thread.Sleep(100);
+					Thread.Sleep((int)(1000 * double.Parse(command.Substring(6), System.Globalization.CultureInfo.InvariantCulture)));
+					continue;
+				}
+				if (command.Trim() == "screen") screens++;
+				p.StandardInput.WriteLine(command);
+				p.StandardInput.Flush();
+			}
 			p.StandardInput.Close();
-			string err = p.StandardError.ReadToEndAsync().Result;
-			Output = p.StandardOutput.ReadToEnd();
 			p.WaitForExit();
-			return Output + err;
+			lock (output) Output = output.ToString();
+			return Output;
 		}
+	}
+
+	static int Count(StringBuilder output, string what)
+	{
+		string s;
+		lock (output) s = output.ToString();
+		int n = 0;
+		for (int i = s.IndexOf(what); i >= 0; i = s.IndexOf(what, i + 1)) n++;
+		return n;
 	}
 
 	public void Dispose()

@@ -45,7 +45,7 @@ public class PlayerSaveDataVersion12 : PlayerSaveDataVersion
 	public int rewardShareidx = 0;
 
 	// ------ Outpost Component System -----------//
-	private List<PlayerOutPostUpgrade> listPlayerUpgrade;
+	public List<PlayerOutPostUpgrade> listPlayerUpgrade;
 
 	private bool initQuestACValue;
 
@@ -222,6 +222,7 @@ public class PlayerSaveDataVersion12 : PlayerSaveDataVersion
 		shareCount = 0;
 		lastShareDay = -1;
 		rewardShareidx = 0;
+		listPlayerUpgrade = null; SetNewDataDefaultValue();
 	}
 
 	public override void SetField (PlayerSave.SaveField field, object data)

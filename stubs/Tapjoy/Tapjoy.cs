@@ -17,12 +17,16 @@ namespace TapjoyUnity
 		public static event OnGetCurrencyBalanceResponseHandler OnGetCurrencyBalanceResponse;
 		public static event OnGetCurrencyBalanceResponseFailureHandler OnGetCurrencyBalanceResponseFailure;
 
+		// the failure comes back a moment later, as the SDK's answer to a connection attempt does
 		public static void Connect(string sdkKey)
 		{
-			if (OnConnectFailure != null)
+			LeanTween.delayedCall(null, 0.5f, () =>
 			{
-				OnConnectFailure();
-			}
+				if (OnConnectFailure != null)
+				{
+					OnConnectFailure();
+				}
+			}).setIgnoreTimeScale(true);
 		}
 
 		public static void GetCurrencyBalance()

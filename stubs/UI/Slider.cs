@@ -1,10 +1,11 @@
-// Stand-in for UnityEngine.UI.Slider (Unity UI, not available on .NET; no dragging of the handle).
+// Stand-in for UnityEngine.UI.Slider (Unity UI, not available on .NET): a drag moves the value by DX over the slider's width.
 using UnityEngine;
 using UnityEngine.Events;
+using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public class Slider : Selectable
+    public class Slider : Selectable, IDragHandler
     {
         public class SliderEvent : UnityEvent<float>
         {
@@ -37,6 +38,13 @@ namespace UnityEngine.UI
         {
             get { return m_Value; }
             set { Set(value); }
+        }
+
+        public virtual void OnDrag(PointerEventData eventData)
+        {
+            RectTransform rt = transform as RectTransform;
+            if (IsActive() && IsInteractable())
+                value += eventData.delta.x / (rt != null && rt.rect.width > 0f ? rt.rect.width : 100f) * (m_MaxValue - m_MinValue);
         }
 
         void Set(float input)

@@ -119,7 +119,7 @@ public class Creeper : BaseZombie
     {
         targetDestination = destination;
         targetPlayer = player;
-        agent.destination = targetDestination.position;
+        SetAgentDestination(targetDestination.position);
         PerformAnimMove();
     }
 

@@ -23,6 +23,7 @@ public class Trainer : MonoBehaviour
     };
 
     bool stopSpawn;
+    System.Action<object> onBiaGetHit, onBiaShowedDown;
 
     // Use this for initialization
     void Start()
@@ -38,7 +39,7 @@ public class Trainer : MonoBehaviour
 
         Invoke("Spawn", 1);
 
-        EventManager.registerIfNotRegister(Constants.ZCEvent.OnBiaGetHit.ToString(), (object _bia) =>
+        EventManager.registerIfNotRegister(Constants.ZCEvent.OnBiaGetHit.ToString(), onBiaGetHit = (object _bia) =>
         {
             Bia bia = _bia as Bia;
             if (bia.IsCivilian())
@@ -54,7 +55,7 @@ public class Trainer : MonoBehaviour
         }
         );
 
-        EventManager.registerIfNotRegister(Constants.ZCEvent.OnBiaShowedDown.ToString(), (object _bia) =>
+        EventManager.registerIfNotRegister(Constants.ZCEvent.OnBiaShowedDown.ToString(), onBiaShowedDown = (object _bia) =>
         {
             Bia bia = _bia as Bia;
 
@@ -80,6 +81,12 @@ public class Trainer : MonoBehaviour
         }
         );
 
+    }
+
+    void OnDestroy()
+    {
+        EventManager.removeListener(Constants.ZCEvent.OnBiaGetHit.ToString(), onBiaGetHit);
+        EventManager.removeListener(Constants.ZCEvent.OnBiaShowedDown.ToString(), onBiaShowedDown);
     }
 
     private void MissionFailed(string addText = "")

@@ -119,7 +119,7 @@ public class GameUtils : MonoBehaviour
 	internal void ShowDialogInsufficientMoney (bool useDollar)
 	{
 		var dialog = DialogMan.Ins.CreateDialogYesNo ();
-		string storeName = useDollar ? "dollar" : "gold";
+		string storeName = useDollar ? "cash" : "gold";
 		if (useDollar) {
 			dialog.SetText(new LanString("Insufficient dollar. Do you want to charge now ?"));
 		} else {

@@ -26,7 +26,7 @@ namespace UnityEngine
 		static string pendingScene;
 		internal static string activeScene = "";
 		internal static float time, unscaledTime, deltaTime, unscaledDeltaTime, timeScale = 1f;
-		internal static int frameCount;
+		internal static int frameCount = 1; // the frame being run, or between frames the coming one, to which the host's input belongs
 		internal static HashSet<KeyCode> keysDown = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>(), keysQueued = new HashSet<KeyCode>();
 
 		public static string DataPath = System.IO.Path.GetFullPath("PlayerData");
@@ -65,7 +65,6 @@ namespace UnityEngine
 
 		public static void Step()
 		{
-			frameCount++;
 			unscaledDeltaTime = FrameTime;
 			deltaTime = FrameTime * timeScale;
 			time += deltaTime;
@@ -74,6 +73,7 @@ namespace UnityEngine
 			keysDown = keysQueued;
 			keysQueued = new HashSet<KeyCode>();
 			RunStarts();
+			Guard(Rigidbody.Fall);
 			Guard(Physics.UpdateTriggers);
 			foreach (Behaviour b in behaviours.ToArray())
 			{
@@ -101,6 +101,7 @@ namespace UnityEngine
 				foreach (Object o in list) DestroyNow(o);
 			}
 			ProcessSceneLoad();
+			frameCount++;
 		}
 
 		public static void Quit()

@@ -22,6 +22,15 @@ namespace UnityEngine
 				return list;
 			}
 
+			// Unity builds an object without a parameterless constructor without calling any constructor.
+			protected override JsonObjectContract CreateObjectContract(Type objectType)
+			{
+				JsonObjectContract c = base.CreateObjectContract(objectType);
+				if (c.DefaultCreator == null && !objectType.IsAbstract && !objectType.IsInterface)
+					c.DefaultCreator = () => System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(objectType);
+				return c;
+			}
+
 			protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)
 			{
 				JsonProperty p = base.CreateProperty(member, memberSerialization);

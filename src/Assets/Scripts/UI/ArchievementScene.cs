@@ -87,7 +87,7 @@ public class ArchievementScene : MonoBehaviour {
 
         var rewardClaimedIndex = Mathf.Min(playerArchieve.claimedCount, 2);
         Utils.FindDeepChild(ar, "Title").GetComponent<CText>().SetText(cfg.title, cfg.targets[rewardClaimedIndex] + "");
-        Utils.FindDeepChild(ar, "Price").GetComponent<CText>().SetText(cfg.rewardDollar[rewardClaimedIndex] + "", true);
+        Utils.FindDeepChild(ar, "Price").GetComponent<CText>().SetText(cfg.rewardDollar[rewardClaimedIndex].GetUnsecureValue<int>() + "", true);
         float sliderVal = (float)playerArchieve.process / cfg.targets[rewardClaimedIndex];
         Utils.FindDeepChild(ar, "Slider").GetComponent<Slider>().value = sliderVal;
         var btnClaim = Utils.FindDeepChild(ar, "btnClaim").GetComponent<Button>();

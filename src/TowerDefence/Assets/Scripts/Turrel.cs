@@ -78,6 +78,9 @@ public class Turrel : MonoBehaviour
 
     private void Fire(object data)
     { 
+        if (this == null || enemyTarget == null || enemyTarget.IsDead()) return;
+        PerformFire(data);
+        Invoker.invoke(Fire, fireRate, data);
     }
 
     protected virtual void PerformFire(object data)

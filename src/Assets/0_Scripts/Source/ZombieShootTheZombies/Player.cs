@@ -35,7 +35,7 @@ public class Player : MonoBehaviour {
 	}
 
 	public AlphaGlowScreenFx GetCameraFx(){
-		return cameraFx;
+		return cameraFx != null ? cameraFx : Camera.main.GetComponent<AlphaGlowScreenFx>();
 	}
 	public void CreateWeapon(Constants.ZCWeapon firstWeapon, Constants.ZCWeapon secondWeapon){
 		if(container == null){

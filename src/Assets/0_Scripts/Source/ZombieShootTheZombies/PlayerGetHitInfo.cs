@@ -6,7 +6,7 @@ public class PlayerGetHitInfo {
     public float dmg;
     private Dictionary<string, object> tagData;
 
-    public string targetName;
+    public string targetName = string.Empty;
     public void PutTag(string key, object data) {
         if (tagData == null) {
             tagData = new Dictionary<string, object>();

@@ -27,7 +27,7 @@ public class MissionInfoScene : MonoBehaviour
     private void OnEnable()
     {
         //1 for the btn hire : check if belong
-        Constants.ZCWeapon recommendGun = Mapping.GetGunFrom(Controller.Ins.GetChooseMap().recommendWeapon);
+        Constants.ZCWeapon recommendGun = GetRecommendGun(Controller.Ins.GetChooseMap());
         var recommendGunCfg = PlayerSave.Ins.GetPlayerWeapon(recommendGun);
         if (recommendGunCfg != null)
         {

@@ -461,7 +461,6 @@ public class StoreScene : MonoBehaviour
 		}
 
 		// buy now
-		PlayerSave.Ins.SubGold(info.goldPrice);
 		// general item
 		if (info.name == BoostItem.Damage)
 		{
@@ -525,6 +524,7 @@ public class StoreScene : MonoBehaviour
 			}
 		}
 		// save data
+		PlayerSave.Ins.SubGold(info.goldPrice);
 		PlayerSave.Ins.Save();
 		OnBuyBoostSuccess();
 	}

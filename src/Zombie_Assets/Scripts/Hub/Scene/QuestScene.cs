@@ -129,7 +129,7 @@ public class QuestScene : MonoBehaviour
         }
         else if (iQuestModel.questType == Constants.QuestType.Charge)
         {
-            EventManager.fire(Constants.ZCEvent.UI_ToStoreScene.ToString(), "Gold");
+            EventManager.fire(Constants.ZCEvent.UI_ToStoreScene.ToString(), "gold");
         }
         else if (iQuestModel.questType == Constants.QuestType.UpgradeWeapon)
         {

@@ -527,6 +527,7 @@ public abstract class BaseZombie : MonoBehaviour
                     }
                     else
                     {
+                        EventManager.fire(Constants.ZCEvent.ZombieReachedDestination.ToString(), zombieTargetName);
                         Destroy(gameObject);
                     } 
                 }

@@ -77,6 +77,8 @@ public class Bat : BaseZombie
         var straightPos = CalculateStraightPosition(out endOfPath);
         if (endOfPath)
         {
+            SubstractHP(hp);
+            EventManager.fire(Constants.ZCEvent.ZombieDie.ToString());
             Destroy(gameObject);
         }
         if (straightPos == Vector3.zero || straightDir == Vector3.zero) return;

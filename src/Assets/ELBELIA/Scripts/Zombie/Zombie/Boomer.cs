@@ -36,7 +36,7 @@ public class Boomer : BaseZombie
     {
         targetDestination = destination;
         targetPlayer = player;
-        agent.destination = targetDestination.position;
+        SetAgentDestination(targetDestination.position);
         animator.SetTrigger("Move");
     }
 

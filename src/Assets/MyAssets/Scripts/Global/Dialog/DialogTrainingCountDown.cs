@@ -24,7 +24,7 @@ public class DialogTrainingCountDown : MonoBehaviour {
 		});
 		EventManager.registerIfNotRegister (Constants.ZCEvent.TapjoyWatchVideoForTrainingComplete.ToString (), OnWatchVideoComplete);
 	}
-	void Destroy(){
+	void OnDestroy(){
 		EventManager.removeListener (Constants.ZCEvent.TapjoyWatchVideoForTrainingComplete.ToString (), OnWatchVideoComplete);
 	}
 	void OnWatchVideoComplete(System.Object data)
