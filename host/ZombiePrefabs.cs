@@ -52,11 +52,15 @@ public static partial class Prefabs
 
 	static void Body(Transform upper, Transform lower)
 	{
-		Part("Hip", lower, 0, 0.95f, new Vector3(0.4f, 0.3f, 0.25f)).AddComponent<Rigidbody>();
-		Part("Spine", upper, 0, 1.35f, new Vector3(0.45f, 0.7f, 0.25f));
-		Part("Head", upper, 0, 1.85f, new Vector3(0.3f, 0.3f, 0.3f)).tag = "zombieVulnerableSpot";
-		Part("LeftArm", upper, -0.32f, 1.3f, new Vector3(0.15f, 0.6f, 0.15f));
-		Part("RightArm", upper, 0.32f, 1.3f, new Vector3(0.15f, 0.6f, 0.15f));
+		GameObject hip = Part("Hip", lower, 0, 0.95f, new Vector3(0.4f, 0.3f, 0.25f));
+		hip.AddComponent<Rigidbody>();
+		// as ragdoll bones, the upper body hangs from the hip: a dead body falls out of the line of fire
+		float y = 0f;
+		if (upper == lower) { upper = hip.transform; y = 0.95f; }
+		Part("Spine", upper, 0, 1.35f - y, new Vector3(0.45f, 0.7f, 0.25f));
+		Part("Head", upper, 0, 1.85f - y, new Vector3(0.3f, 0.3f, 0.3f)).tag = "zombieVulnerableSpot";
+		Part("LeftArm", upper, -0.32f, 1.3f - y, new Vector3(0.15f, 0.6f, 0.15f));
+		Part("RightArm", upper, 0.32f, 1.3f - y, new Vector3(0.15f, 0.6f, 0.15f));
 		Part("LeftLeg", lower, -0.12f, 0.4f, new Vector3(0.18f, 0.8f, 0.18f));
 		Part("RightLeg", lower, 0.12f, 0.4f, new Vector3(0.18f, 0.8f, 0.18f));
 	}
