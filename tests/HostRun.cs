@@ -19,6 +19,17 @@ public sealed class HostRun : IDisposable
 
 	public string Prefs { get { return File.Exists(PrefsFile) ? File.ReadAllText(PrefsFile) : ""; } }
 
+	// Changes the PlayerPrefs file between two runs: the saved game (JSON in "playerZCData") and the other keys.
+	public void ChangeSave(System.Action<Newtonsoft.Json.Linq.JObject> changeGame, System.Action<Newtonsoft.Json.Linq.JObject> changePrefs = null)
+	{
+		Newtonsoft.Json.Linq.JObject prefs = Newtonsoft.Json.Linq.JObject.Parse(Prefs);
+		Newtonsoft.Json.Linq.JObject save = Newtonsoft.Json.Linq.JObject.Parse((string)prefs["strings"]["playerZCData"]);
+		if (changeGame != null) changeGame(save);
+		prefs["strings"]["playerZCData"] = save.ToString(Newtonsoft.Json.Formatting.None);
+		if (changePrefs != null) changePrefs(prefs);
+		File.WriteAllText(PrefsFile, prefs.ToString());
+	}
+
 	public string Run(string commands, string scene = null)
 	{
 		ProcessStartInfo psi = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Host.dll") + "\" --data \"" + DataDir + "\"" + (scene == null ? "" : " --scene " + scene));

@@ -18,12 +18,7 @@ public class MenuTests
 	{
 		HostRun host = new HostRun();
 		host.Run("wait 1;quit");
-		JObject prefs = JObject.Parse(host.Prefs);
-		prefs["ints"]["firstTimePlay"] = 1;
-		JObject save = JObject.Parse((string)prefs["strings"]["playerZCData"]);
-		if (change != null) change(save);
-		prefs["strings"]["playerZCData"] = save.ToString(Formatting.None);
-		File.WriteAllText(host.PrefsFile, prefs.ToString());
+		host.ChangeSave(change, prefs => prefs["ints"]["firstTimePlay"] = 1);
 		return host;
 	}
 
@@ -221,7 +216,7 @@ public class MenuTests
 		{
 			host.Run("wait 2;key A;wait 2;quit");
 			Assert.Equal(1300, Save(host).GetOrSetGold());
-			File.WriteAllText(host.PrefsFile, host.Prefs.Replace("\\\"listFinishedMissionsIdx\\\":[]", "\\\"listFinishedMissionsIdx\\\":[0,1]"));
+			host.ChangeSave(s => s["listFinishedMissionsIdx"] = new JArray(0, 1));
 			host.Run("wait 2;quit");
 			PlayerSaveDataVersion12 save = Save(host);
 			Assert.Equal(1300, save.GetOrSetGold());

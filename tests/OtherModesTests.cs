@@ -80,11 +80,7 @@ public class OtherModesTests
 			Assert.InRange(Shown(o, "Skinner(Clone)")[2], 15f, 25f);
 			Assert.Contains("Wall/BasicWall(Clone): (0.0, 0.0, 10.0)", o);
 			Assert.DoesNotContain("Game Over", o);
-			JObject prefs = JObject.Parse(host.Prefs);
-			JObject save = JObject.Parse((string)prefs["strings"]["playerZCData"]);
-			save["listPlayerUpgrade"] = new JArray(save["listPlayerUpgrade"].Where(u => (int)u["upgradeID"] != (int)Constants.OutPostUpgradeID.BasicTurrel));
-			prefs["strings"]["playerZCData"] = save.ToString();
-			File.WriteAllText(host.PrefsFile, prefs.ToString());
+			host.ChangeSave(save => save["listPlayerUpgrade"] = new JArray(save["listPlayerUpgrade"].Where(u => (int)u["upgradeID"] != (int)Constants.OutPostUpgradeID.BasicTurrel)));
 			o = host.Run(Defend);
 			Assert.Contains("reached des : 1", o);
 			Assert.Contains("Game Over", o);

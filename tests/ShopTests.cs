@@ -12,11 +12,7 @@ public class ShopTests
 	{
 		HostRun h = new HostRun();
 		h.Run("wait 1;quit");
-		JObject prefs = JObject.Parse(h.Prefs);
-		JObject save = JObject.Parse((string)prefs["strings"]["playerZCData"]);
-		change(save);
-		prefs["strings"]["playerZCData"] = save.ToString();
-		File.WriteAllText(h.PrefsFile, prefs.ToString());
+		h.ChangeSave(change);
 		return h;
 	}
 

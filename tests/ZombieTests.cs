@@ -24,15 +24,7 @@ public class ZombieTests
 			maps.Add(new JObject { ["level"] = level, ["mapName"] = "City", ["mapDesc"] = "", ["recommendWeapon"] = "P90",
 				["reward"] = JObject.Parse("{'dollar':10,'gold':0,'exp':10}"), ["spawnData"] = new JObject { ["hitPointMul"] = 1, ["waves"] = w } });
 		}
-		JObject prefs = JObject.Parse(host.Prefs);
-		if (editSave != null)
-		{
-			JObject save = JObject.Parse((string)prefs["strings"]["playerZCData"]);
-			editSave(save);
-			prefs["strings"]["playerZCData"] = save.ToString(Formatting.None);
-		}
-		prefs["strings"]["missionConfieFileJson"] = new JObject { ["maps"] = maps }.ToString();
-		File.WriteAllText(host.PrefsFile, prefs.ToString());
+		host.ChangeSave(editSave, prefs => prefs["strings"]["missionConfieFileJson"] = new JObject { ["maps"] = maps }.ToString());
 	}
 
 	// The HUD's (hp, armor) bars of each battle screen in the output.
