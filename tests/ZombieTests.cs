@@ -71,13 +71,13 @@ public class ZombieTests
 				save["armorRemainHP"] = 9999;
 				save["listOwnedGun"] = JArray.Parse("[{'name':6,'equipped':true,'equipSlot':1,'currentBullet':500},{'name':3,'equipped':true,'equipSlot':2,'currentBullet':500}]");
 			}, "'boomer':1");
-			string[] s = host.Run(Start + "wait 44;screen;hold btnFire;wait 2;release btnFire;wait 20;screen;quit").Split("scene: ");
+			string[] s = host.Run(Start + "wait 44;screen;" + string.Concat(Enumerable.Repeat("hold btnFire;wait 2;release btnFire;wait 4;", 3)) + "wait 20;screen;quit").Split("scene: ");
 			Assert.Contains("armorSlider", s[1]);
 			Assert.DoesNotContain("Mission Success", s[1]);
 			Assert.Contains("MissionSuccess: Mission Success", s[2]);
 			int blows = 9999 - 30 - DataTests.Save(host).armorRemainHP;
 			Assert.Equal(0, blows % 40);
-			Assert.InRange(blows / 40, 5, 9);
+			Assert.InRange(blows / 40, 5, 12);
 		}
 	}
 }
