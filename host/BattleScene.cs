@@ -16,9 +16,9 @@ public static partial class Scenes
 	static GameObject At(GameObject g, float x, float y, float z) { g.transform.position = new Vector3(x, y, z); return g; }
 
 	// The player stands at the origin looking along +z; zombies come from the spawn points 20 m ahead to walkerDestination 3 m ahead.
-	static void Battle()
+	// The player as every non-menu scene has it: the container with the weapons' "Player", the grenade thrower and the camera.
+	static GameObject PlayerRig()
 	{
-		Build.Go("Creator", null, typeof(Creator));
 		GameObject container = At(Tagged(Build.Go("PlayerContainer", null, typeof(global::Player)), "Player"), 0, 1.6f, 0);
 		container.layer = LayerMask.NameToLayer("player");
 		Build.Go("Player", container.transform);
@@ -27,7 +27,13 @@ public static partial class Scenes
 		container.GetComponent<global::Player>().grenadeThrower = thrower.GetComponent<GrenadeThrower>();
 		GameObject cam = Tagged(Build.Go("Main Camera", container.transform, typeof(Camera), typeof(AlphaGlowScreenFx), typeof(CameraShake), typeof(SlowMoCam)), "MainCamera");
 		cam.GetComponent<AlphaGlowScreenFx>().glowMaterial = new Material();
+		return cam;
+	}
 
+	static void Battle()
+	{
+		Build.Go("Creator", null, typeof(Creator));
+		GameObject cam = PlayerRig();
 		At(Build.Go("walkerDestination", null), 0, 0, 3);
 		At(Tagged(Build.Go("SpawnPoint1", null), "spawnPoint"), -3, 0, 20);
 		At(Tagged(Build.Go("SpawnPoint2", null), "spawnPoint"), 3, 0, 20);
@@ -78,22 +84,22 @@ public static partial class Scenes
 		h.topGunIcon = Build.Ui("topGunIcon", hud).transform;
 		Transform gun = Build.Ui("Gun", h.topGunIcon).transform;
 		h.imgGunIcon = Build.Ui("imgGunIcon", gun, typeof(Image)).GetComponent<Image>();
-		h.txtAmmo1 = CLabel("txtAmmo1", gun);
-		h.txtAmmo2 = CLabel("txtAmmo2", gun);
+		h.txtAmmo1 = Build.CText("txtAmmo1", gun);
+		h.txtAmmo2 = Build.CText("txtAmmo2", gun);
 		h.imgInf = Build.Inactive(Build.Ui("imgInf", gun, typeof(Image))).GetComponent<Image>();
 		h.btnBuyAmmo = Build.Btn("btnBuyAmmo", gun);
-		h.outOfAmmo = CLabel("outOfAmmo", gun, "Out of ammo");
+		h.outOfAmmo = Build.CText("outOfAmmo", gun, "Out of ammo");
 		h.outOfAmmo.gameObject.SetActive(false);
 		h.btnFire = Build.Ui("btnFire", hud, typeof(Image), typeof(HoldDownableButton)).GetComponent<HoldDownableButton>();
 		h.btnReload = Build.Ui("btnReload", hud, typeof(Image), typeof(HoldDownableButton)).GetComponent<HoldDownableButton>();
 		h.btnChangeWeapon = Build.Ui("btnChangeWeapon", hud, typeof(Image), typeof(HoldDownableButton)).GetComponent<HoldDownableButton>();
 		h.btnAim = Build.Btn("btnAim", hud);
 		h.btnGrenade = Build.Btn("btnGrenade", hud);
-		h.txtGrenade = CLabel("txtGrenade", h.btnGrenade.transform);
+		h.txtGrenade = Build.CText("txtGrenade", h.btnGrenade.transform);
 		h.btnGrenadeLaunch = Build.Btn("btnGrenadeLaunch", hud);
 		h.btnGrenadeLaunch.gameObject.AddComponent<RadialFill>();
 		h.btnMedkit = Build.Btn("btnMedkit", hud);
-		h.txtMedkit = CLabel("txtMedkit", h.btnMedkit.transform);
+		h.txtMedkit = Build.CText("txtMedkit", h.btnMedkit.transform);
 		h.btnPause = Build.Btn("btnPause", hud);
 		h.rightCornerBlock = Build.Btn("rightCornerBlock", hud);
 		h.lockHUD = Build.Inactive(Build.Ui("lockHUD", hud, typeof(Image)));
@@ -103,10 +109,5 @@ public static partial class Scenes
 			Build.Ui("Life" + i, list, typeof(Toggle));
 		Build.Btn("btnBlock", Build.Ui("DialogLayer", canvas.transform).transform);
 		Build.Inactive(Build.Btn("Waiting", Build.Ui("LoadingLayer", canvas.transform).transform).gameObject);
-	}
-
-	static CText CLabel(string name, Transform parent, string text = "")
-	{
-		return Build.Label(name, parent, text).gameObject.AddComponent<CText>();
 	}
 }

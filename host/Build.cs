@@ -26,6 +26,12 @@ public static class Build
 		return t;
 	}
 
+	// A Text with the game's CText on it: the label every screen and dialog writes through.
+	public static CText CText(string name, Transform parent, string text = "")
+	{
+		return Label(name, parent, text).gameObject.AddComponent<global::CText>();
+	}
+
 	public static Button Btn(string name, Transform parent, string caption = null)
 	{
 		GameObject g = Ui(name, parent, typeof(Image));

@@ -11,20 +11,20 @@ public static partial class Prefabs
 		{
 			GameObject g = Build.Btn("LevelChoose", null).gameObject;
 			g.AddComponent<LevelChoose>();
-			Menus.CText("CText", g.transform);
+			Build.CText("CText", g.transform);
 			return g;
 		});
 		Engine.RegisterPrefab("UI/DialogOK", () =>
 		{
 			DialogOK d = Build.Ui("DialogOK", null, typeof(DialogOK)).GetComponent<DialogOK>();
-			d.desc = Menus.CText("Desc", d.transform);
+			d.desc = Build.CText("Desc", d.transform);
 			d.btnOK = Build.Btn("btnOK", d.transform);
 			return d.gameObject;
 		});
 		Engine.RegisterPrefab("UI/DialogYesNo", () =>
 		{
 			DialogYesNo d = Build.Ui("DialogYesNo", null, typeof(DialogYesNo)).GetComponent<DialogYesNo>();
-			d.desc = Menus.CText("Desc", d.transform);
+			d.desc = Build.CText("Desc", d.transform);
 			d.btnYes = Build.Btn("btnYes", d.transform);
 			d.btnNo = Build.Btn("btnNo", d.transform);
 			return d.gameObject;
@@ -37,8 +37,8 @@ public static partial class Prefabs
 			{
 				Transform t = Build.Ui("Day" + i, d.rewardContainer).transform;
 				Build.Ui("Icon", t, typeof(Image));
-				Menus.CText("Day", t);
-				Menus.CText("Count", t);
+				Build.CText("Day", t);
+				Build.CText("Count", t);
 				Build.Ui("Selected", t, typeof(Image));
 			}
 			d.btnOK = Build.Btn("btnOK", d.transform);
@@ -57,9 +57,9 @@ public static partial class Prefabs
 		{
 			DialogSetting d = Build.Ui("DialogSetting", null, typeof(DialogSetting)).GetComponent<DialogSetting>();
 			d.btnSound = Build.Btn("btnSound", d.transform);
-			Menus.CText("text", d.btnSound.transform);
+			Build.CText("text", d.btnSound.transform);
 			d.btnMusic = Build.Btn("btnMusic", d.transform);
-			Menus.CText("text", d.btnMusic.transform);
+			Build.CText("text", d.btnMusic.transform);
 			d.sliderSensitive = Build.Ui("sliderSensitive", d.transform, typeof(Slider)).GetComponent<Slider>();
 			d.btnChangeMusic = Build.Btn("btnChangeMusic_1", d.transform);
 			d.btnGetData = Build.Btn("btnGetData", d.transform);
@@ -73,7 +73,7 @@ public static partial class Prefabs
 	{
 		Transform t = Build.Ui(name, parent).transform;
 		Build.Btn("btnChange", t);
-		Menus.CText("GunName", t);
+		Build.CText("GunName", t);
 		Build.Ui("IconGun", t, typeof(Image));
 		return t;
 	}

@@ -14,9 +14,9 @@ public static partial class Scenes
 		Inventory(canvas);
 		BuildShopScreens(canvas);
 		TopMenu top = Build.Ui("TopMenu", Build.Ui("StaticLayer", canvas).transform, typeof(TopMenu)).GetComponent<TopMenu>();
-		top.txtGold = Menus.CText("txtGold", top.transform);
-		top.txtDollar = Menus.CText("txtDollar", top.transform);
-		top.txtRank = Menus.CText("txtRank", top.transform);
+		top.txtGold = Build.CText("txtGold", top.transform);
+		top.txtDollar = Build.CText("txtDollar", top.transform);
+		top.txtRank = Build.CText("txtRank", top.transform);
 		top.btnBack = Build.Btn("btnBack", top.transform);
 		top.btnSetting = Build.Btn("btnSetting", top.transform);
 		top.btnFreeGold = Build.Btn("btnFreeGold", top.transform);
@@ -40,10 +40,10 @@ public static partial class Scenes
 		Build.Label("ExclamationMark", Build.Btn("btnQuest", w).transform, "!");
 		Build.Label("ExclamationMark", Build.Btn("btnArchievement", w).transform, "!");
 		Build.Label("btnCouponExclamationMark", Build.Btn("btnCoupon", w).transform, "!");
-		Menus.CText("TrainingCount", Build.Btn("btnTraining", w).transform);
+		Build.CText("TrainingCount", Build.Btn("btnTraining", w).transform);
 		Transform sale = Build.Btn("btnSale", w).transform;
 		Build.Ui("SaleFx", sale, typeof(Image));
-		Menus.CText("SaleTime", sale);
+		Build.CText("SaleTime", sale);
 		Transform tools = Build.Ui("DesignerToolBox", w).transform;
 		foreach (string b in new[] { "btnPlay", "btnResetData", "btnAddMoney", "btnShowDebug" }) Build.Btn(b, tools);
 		Build.Label("LevelNum", tools);
@@ -52,16 +52,16 @@ public static partial class Scenes
 	static void MissionInfo(Transform canvas)
 	{
 		MissionInfoScene m = Build.Inactive(Build.Ui("MissionInfoScene", canvas, typeof(MissionInfoScene))).GetComponent<MissionInfoScene>();
-		m.missionName = Menus.CText("MissionName", m.transform);
-		m.missionDesc = Menus.CText("MissionDesc", m.transform);
-		m.rewardExp = Menus.CText("RewardExp", m.transform);
-		m.rewardDollar = Menus.CText("RewardDollar", m.transform);
-		m.rewardGold = Menus.CText("RewardGold", m.transform);
+		m.missionName = Build.CText("MissionName", m.transform);
+		m.missionDesc = Build.CText("MissionDesc", m.transform);
+		m.rewardExp = Build.CText("RewardExp", m.transform);
+		m.rewardDollar = Build.CText("RewardDollar", m.transform);
+		m.rewardGold = Build.CText("RewardGold", m.transform);
 		m.recommendWeapon = Build.Ui("RecommendWeapon", m.transform, typeof(Image)).GetComponent<Image>();
 		m.missionThumnail = Build.Ui("MissionThumnail", m.transform, typeof(Image)).GetComponent<Image>();
 		m.btnAccept = Build.Btn("btnAccept", m.transform);
 		m.btnHire = Build.Btn("btnHire", m.transform);
-		Menus.CText("Price", m.btnHire.transform);
+		Build.CText("Price", m.btnHire.transform);
 	}
 
 	static void Inventory(Transform canvas)
@@ -75,22 +75,22 @@ public static partial class Scenes
 			Transform t = Build.Btn(b, s.boostContainer).transform;
 			Build.Inactive(Build.Ui("Selected", t, typeof(Image)));
 			Build.Inactive(Build.Btn("btnPlus", t).gameObject);
-			Menus.CText("Amount", t);
+			Build.CText("Amount", t);
 			Build.Ui("Infinite", t, typeof(Image));
 		}
 		s.itemContainer = Build.Ui("Items", s.transform).transform;
 		foreach (string i in new[] { "Grenade", "Medkit" })
 		{
 			Transform t = Build.Ui(i, s.itemContainer).transform;
-			Menus.CText("Amount", t);
+			Build.CText("Amount", t);
 			Build.Btn("btnPlus", t);
 		}
 		s.armorContainer = Build.Ui("Armor", s.transform).transform;
-		Menus.CText("Price", Build.Btn("btnUpgrade", s.armorContainer).transform);
-		Menus.CText("PriceRepair", Build.Btn("btnRepair", s.armorContainer).transform);
-		Menus.CText("Level", s.armorContainer);
-		Menus.CText("HP", s.armorContainer);
-		s.boostDesc = Menus.CText("BoostDesc", s.transform);
+		Build.CText("Price", Build.Btn("btnUpgrade", s.armorContainer).transform);
+		Build.CText("PriceRepair", Build.Btn("btnRepair", s.armorContainer).transform);
+		Build.CText("Level", s.armorContainer);
+		Build.CText("HP", s.armorContainer);
+		s.boostDesc = Build.CText("BoostDesc", s.transform);
 		s.btnChangeWeapon = Build.Btn("btnChangeWeapon", s.transform);
 		s.btnSwitchWeapon = Build.Btn("btnSwitchWeapon", s.transform);
 		s.btnFight = Build.Btn("btnFight", s.transform);
@@ -100,19 +100,10 @@ public static partial class Scenes
 	{
 		Transform t = Build.Ui(name, parent).transform;
 		Build.Ui("GunImage", t, typeof(Image));
-		Menus.CText("Name", t);
+		Build.CText("Name", t);
 		Transform stars = Build.Ui("Stars", t).transform;
 		for (int i = 1; i <= 3; i++) Build.Ui("Star" + i, stars, typeof(Image));
-		Menus.CText("Ammo", t);
+		Build.CText("Ammo", t);
 		return t;
-	}
-}
-
-// A Text with the game's CText on it: the label every screen and dialog writes through.
-public static class Menus
-{
-	public static CText CText(string name, Transform parent, string text = "")
-	{
-		return Build.Label(name, parent, text).gameObject.AddComponent<CText>();
 	}
 }

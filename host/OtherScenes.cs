@@ -62,24 +62,11 @@ public static partial class Scenes
 		return c;
 	}
 
-	// The battle's player as the mission scene has it: the container with its camera and grenade thrower.
-	static void OtherPlayerRig()
-	{
-		GameObject container = At(Tagged(Build.Go("PlayerContainer", null, typeof(global::Player)), "Player"), 0, 1.6f, 0);
-		container.layer = LayerMask.NameToLayer("player");
-		Build.Go("Player", container.transform);
-		GameObject thrower = Build.Inactive(Build.Go("GrenadeThrower", container.transform, typeof(GrenadeThrower)));
-		thrower.GetComponent<GrenadeThrower>().grenade = Build.Inactive(Build.Go("Grenade", thrower.transform)).transform;
-		container.GetComponent<global::Player>().grenadeThrower = thrower.GetComponent<GrenadeThrower>();
-		Tagged(Build.Go("Main Camera", container.transform, typeof(Camera), typeof(AlphaGlowScreenFx), typeof(CameraShake), typeof(SlowMoCam)), "MainCamera")
-			.GetComponent<AlphaGlowScreenFx>().glowMaterial = new Material();
-	}
-
 	// Training: the dummies rise at the nubs, which stand in the player's line of sight 8 to 16 m ahead.
 	static void Training()
 	{
 		Build.Go("Creator", null, typeof(Creator));
-		OtherPlayerRig();
+		PlayerRig();
 		Trainer trainer = Build.Go("Trainer", null).AddComponent<Trainer>();
 		trainer.spawnPoints = Build.Go("spawnPoints", trainer.transform).transform;
 		for (int i = 0; i < 3; i++) At(Build.Go("nub" + (i + 1), trainer.spawnPoints), 0, 0, 8 + 4 * i);
@@ -90,7 +77,7 @@ public static partial class Scenes
 	static void MainBase()
 	{
 		Build.Go("Creator", null, typeof(Creator));
-		OtherPlayerRig();
+		PlayerRig();
 		MainBaseHandler h = Build.Go("MainBaseHandler", null, typeof(MainBaseHandler)).GetComponent<MainBaseHandler>();
 		Build.Go("SpawnTimeLineReader", h.transform, typeof(SpawnTimeLineReader));
 		h.map = Build.Go("map", null).transform;

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 public static class Sb
 {
 	public static Transform U(string name, Transform p) { return Build.Ui(name, p).transform; }
-	public static CText T(string name, Transform p, string text = "") { return Build.Label(name, p, text).gameObject.AddComponent<CText>(); }
+	public static CText T(string name, Transform p, string text = "") { return Build.CText(name, p, text); }
 	public static Button B(string name, Transform p) { return Build.Btn(name, p); }
 	public static Button BT(string name, Transform p, string text = "") { Button b = Build.Btn(name, p); T("CText", b.transform, text); return b; }
 	public static Image I(string name, Transform p) { return Build.Ui(name, p, typeof(Image)).GetComponent<Image>(); }

@@ -472,7 +472,7 @@ namespace UnityEngine
 		{
 			MethodInfo mc = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
 			Object copy = (Object)mc.Invoke(original, null);
-			typeof(Object).GetField("instanceId", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(copy, Guid.NewGuid().GetHashCode());
+			copy.instanceId = ++Object.nextId;
 			copy.name = original.name + "(Clone)";
 			return copy;
 		}
@@ -500,7 +500,7 @@ namespace UnityEngine
 			return byName.TryGetValue(name, out r) ? r : null;
 		}
 
-		internal static bool HasMessage(MonoBehaviour mb, string name, bool withArg)
+		internal static bool HasMessage(MonoBehaviour mb, string name)
 		{
 			return Methods(mb.GetType(), name) != null;
 		}
@@ -518,8 +518,7 @@ namespace UnityEngine
 
 		static object CallIfExists(MonoBehaviour mb, string name)
 		{
-			if (Methods(mb.GetType(), name) == null) return null;
-			return CallMessage(mb, name, null);
+			return HasMessage(mb, name) ? CallMessage(mb, name, null) : null;
 		}
 
 		internal static object CallMessage(MonoBehaviour mb, string name, object arg)

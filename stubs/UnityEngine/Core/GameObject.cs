@@ -120,7 +120,7 @@ namespace UnityEngine
 			{
 				MonoBehaviour mb = c as MonoBehaviour;
 				if (mb == null || mb.destroyed) continue;
-				if (Engine.HasMessage(mb, methodName, value != null))
+				if (Engine.HasMessage(mb, methodName))
 				{
 					received = true;
 					Engine.CallMessage(mb, methodName, value);

@@ -11,7 +11,7 @@ namespace UnityEngine
 
 	public class Object
 	{
-		static int nextId;
+		internal static int nextId;
 		[NonSerialized] internal int instanceId = ++nextId;
 		[NonSerialized] internal bool destroyed;
 		[NonSerialized] string objName;

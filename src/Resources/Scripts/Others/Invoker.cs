@@ -125,11 +125,4 @@ public static class Invoker
 			runner.Cancel(action);
 		}
 	}
-
-	public static void Remove(Action action)
-	{
-		if (action != null && runner != null) {
-			runner.Cancel(action);
-		}
-	}
 }

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 public class SoundPlayer : MonoBehaviour {
@@ -13,7 +12,6 @@ public class SoundPlayer : MonoBehaviour {
 	AudioSource musicSource;
 	AudioSource soundSource;
 	AudioSource loopSoundSource;
-	Dictionary<string, AudioClip> clips = new Dictionary<string, AudioClip>();
 	bool isMuteMusic;
 	bool isMuteSound;
 	AudioClip currentMusic;
@@ -56,12 +54,7 @@ public class SoundPlayer : MonoBehaviour {
 	}
 
 	AudioClip GetClip(string clipName) {
-		AudioClip clip;
-		if (!clips.TryGetValue(clipName, out clip) || clip == null) {
-			clip = Resources.Load<AudioClip>(soundFolder + clipName);
-			clips[clipName] = clip;
-		}
-		return clip;
+		return ResourceLoader.Ins.Load<AudioClip>(soundFolder + clipName, true);
 	}
 
 	void StartMusic(AudioClip clip, bool loop, float volume) {
