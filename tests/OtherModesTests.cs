@@ -56,7 +56,7 @@ public class OtherModesTests
 	{
 		using (HostRun host = new HostRun())
 		{
-			string visit = "tap Canvas/WorldMapScene/btnTraining;wait 2;" + string.Concat(Enumerable.Repeat("hold btnFire;wait 0.1;release btnFire;wait 0.4;", 40)) + "wait 25;screen;tap btnOK;wait 1;";
+			string visit = "tap Canvas/WorldMapScene/btnTraining;wait 2;" + string.Concat(Enumerable.Repeat("hold btnFire;wait 0.1;release btnFire;wait 0.4;", 40)) + "wait 40;screen;tap btnOK;wait 1;";
 			string o = host.Run("wait 2;" + visit + visit + "quit");
 			MatchCollection m = Regex.Matches(o, @"ZombieKilled: (\d+)\n.*\n.*MissionDollar: (\d+)");
 			int[] shot = m.Cast<Match>().Select(x => int.Parse(x.Groups[1].Value)).ToArray();

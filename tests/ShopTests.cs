@@ -165,7 +165,8 @@ public class ShopTests
 			Assert.Contains("Can not connect to ad server. Please come back later.", s[4]);
 			Assert.Equal(6, s[5].Split('\n').Count(l => l.EndsWith("_opened [button]")));
 			Assert.Contains("Canvas/WorldMapScene/btnQuickPlay [button]", s[6]);
-			Assert.Equal(1, DataTests.Save(h).GetListPlayerItems().Single(i => i.itemID == Constants.ItemID.CouponMoney10).amount);
+			// the first win's coupon is kept; the five other chests draw from weighted loot that may hold another one
+			Assert.InRange(DataTests.Save(h).GetListPlayerItems().Single(i => i.itemID == Constants.ItemID.CouponMoney10).amount, 1, 6);
 		}
 	}
 
