@@ -102,7 +102,7 @@ public class MenuTests
 			GunSave hired = Save(host).GetListPlayerGuns().Single(g => g.name.ToString() == "M4A1VIP");
 			Assert.True(hired.isHired && hired.equipped && hired.equipSlot == 2);
 			host.Run(Map + Pin4 + "tap btnAccept;wait 1;tap btnFight;wait 3;tap TapToStart;wait 60;quit");
-			Assert.Equal(new[] { "Glock@1", "P90@2" }, Save(host).GetListPlayerGuns().Select(g => g.name + "@" + g.equipSlot));
+			Assert.Equal(new[] { "Glock@1True", "P90@2True" }, Save(host).GetListPlayerGuns().Select(g => g.name + "@" + g.equipSlot + g.equipped));
 		}
 	}
 
@@ -120,22 +120,22 @@ public class MenuTests
 	[Fact]
 	public void M7_TheLoadoutSelectsBoostsUpgradesRepairsAndSwaps()
 	{
-		using (HostRun host = Played(s => { s["armorLevelNum"] = 2; s["armorRemainHP"] = 20; ((JArray)s["listPlayerItem"]).Add(new JObject { ["itemID"] = 9, ["amount"] = 2 }); }))
+		using (HostRun host = Played(s => { s["armorLevelNum"] = 1; s["armorRemainHP"] = 10; ((JArray)s["listPlayerItem"]).Add(new JObject { ["itemID"] = 9, ["amount"] = 2 }); }))
 		{
 			string[] s = Screens(host.Run(Map + "tap btnQuickPlay;wait 1;tap Damage;tap InfiniteBullet;tap btnRepair;tap btnSwitchWeapon;wait 2;screen;"
 				+ "tap btnPlus;wait 1;screen;tap btnBack;wait 1;tap btnChangeWeapon;wait 1;screen;tap btnBack;wait 1;key A;tap btnUpgrade;wait 2;screen;tap btnFight;wait 3;quit"));
 			Assert.Contains("Slot1/Name: P90", s[1]);
 			Assert.Contains("Slot2/Name: Glock", s[1]);
-			Assert.Contains("Armor/HP: 40/40", s[1]);
-			Assert.Contains("txtDollar: 975", s[1]);
+			Assert.Contains("Armor/HP: 20/20", s[1]);
+			Assert.Contains("txtDollar: 850", s[1]);
 			Assert.Contains("Boosts/InfiniteBullet/btnPlus [button]", s[1]);
 			Assert.Contains("tabBoost [toggle on]", s[2]);
 			Assert.Contains("Canvas/WeaponShopScene/", s[3]);
-			Assert.Contains("Armor/Level: Level 3", s[4]);
-			Assert.Contains("txtGold: 400", s[4]);
+			Assert.Contains("Armor/Level: Level 2", s[4]);
+			Assert.Contains("txtGold: 1250", s[4]);
 			PlayerSaveDataVersion12 save = Save(host);
 			Assert.Equal(1, Item(save, 9));
-			Assert.Equal(3, (int)save.GetField(PlayerSave.SaveField.Int_ArmorLevelNum));
+			Assert.Equal(2, (int)save.GetField(PlayerSave.SaveField.Int_ArmorLevelNum));
 		}
 	}
 

@@ -240,7 +240,7 @@ public class GameUtils : MonoBehaviour
                 haveGunSaveHiredRemoved = true;
                 var history = PlayerSave.Ins.GetEquipGunHistory();
                 for (int j = (history.Count - 1); j >= 0; j--) {
-                    var h = history[j];
+                    var h = PlayerSave.Ins.GetPlayerWeapon(history[j].name) ?? history[j];
                     h.equipped = true;
                     h.equipSlot = curGunSave.equipSlot;
                     history.RemoveAt(j);
