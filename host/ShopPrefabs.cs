@@ -84,10 +84,10 @@ public static partial class Prefabs
 		Engine.RegisterPrefab("UI/MissionItem", () =>
 		{
 			Transform t = Sb.U("MissionItem", null);
-			Sb.B("btnGo", t); Sb.T("Mission", t); Sb.T("Title", t);
+			Sb.B("btnGo", t); Sb.T("Title", t);
 			Sb.T("Amount", Sb.U("PriceDollar", t)); Sb.T("Amount", Sb.U("PriceGold", t));
 			Skulls(t);
-			return t.gameObject;
+			return Named(Sb.T("Mission", t), "");
 		});
 		Engine.RegisterPrefab("UI/QuestItem", () =>
 		{
@@ -106,8 +106,8 @@ public static partial class Prefabs
 		Engine.RegisterPrefab("UI/CouponInvFrame", () =>
 		{
 			Transform t = Sb.U("CouponInvFrame", null);
-			Sb.I("Thump", t); Sb.T("Bonus", t); Sb.T("Desc", t); Sb.T("TextAmount", t); Sb.B("btnUseNow", t);
-			return t.gameObject;
+			Sb.I("Thump", t); Sb.T("Bonus", t); Sb.T("TextAmount", t); Sb.B("btnUseNow", t);
+			return Named(Sb.T("Desc", t), "");
 		});
 		Engine.RegisterPrefab("UI/MainBaseUpgradeSlot", () =>
 		{

@@ -114,7 +114,7 @@ public class ShopTests
 		using (HostRun h = Profile(s => s["listPlayerItem"].First(i => (int)i["itemID"] == (int)Constants.ItemID.CouponMoney20)["amount"] = 1))
 		{
 			string o = h.Run("wait 1;tap btnCoupon;wait 1;screen;tap btnUseNow;wait 1;tap Canvas/StoreScene/Gold/GoldContainer/0;wait 1;screen;quit");
-			Assert.Contains("CouponInvFrame(Clone)/Bonus: +20%", o);
+			Assert.Contains("store./Bonus: +20%", o);
 			Assert.Contains("StoreScene/Tabs/tabGold [toggle on]", o);
 			Assert.Contains("An Error occurred", o);
 			Assert.Equal(1, DataTests.Save(h).GetListPlayerItems().Single(i => i.itemID == Constants.ItemID.CouponMoney20).amount);
@@ -125,11 +125,15 @@ public class ShopTests
 	public void APaidPackAddsItsAmountWithTheCouponBonusAndUsesTheCouponUp()
 	{
 		// The one test that plays the game inside this process: only a test's own call may switch billing to paid.
-		using (HostRun h = Profile(s => s["listPlayerItem"].First(i => (int)i["itemID"] == (int)Constants.ItemID.CouponMoney20)["amount"] = 1))
+		using (HostRun h = Profile(s => { s["listPlayerItem"].First(i => (int)i["itemID"] == (int)Constants.ItemID.CouponMoney10)["amount"] = 1; s["listPlayerItem"].First(i => (int)i["itemID"] == (int)Constants.ItemID.CouponMoney20)["amount"] = 1; }))
 		{
 			UnityEngine.Purchasing.PurchasingStandIn.StandInPaid = true;
-			Program.Boot(h.DataDir, "Menu");
-			foreach (string command in "wait 1;tap btnCoupon;wait 1;tap btnUseNow;wait 1;tap Canvas/StoreScene/Gold/GoldContainer/0;wait 2;quit".Split(';')) Program.Execute(command);
+			try
+			{
+				Program.Boot(h.DataDir, "Menu");
+				foreach (string command in "wait 1;tap btnCoupon;wait 1;tap Canvas/CouponScene/Content/You get additional 20% more when buying gold or cash in the store./btnUseNow;wait 1;tap Canvas/StoreScene/Gold/GoldContainer/0;wait 2;quit".Split(';')) Program.Execute(command);
+			}
+			finally { UnityEngine.Purchasing.PurchasingStandIn.StandInPaid = false; }
 			PlayerSaveDataVersion12 save = DataTests.Save(h);
 			Assert.Equal(300 + 220 + 220 / 5, save.GetOrSetGold());
 			Assert.Equal(0, save.GetListPlayerItems().Single(i => i.itemID == Constants.ItemID.CouponMoney20).amount);
@@ -140,13 +144,13 @@ public class ShopTests
 	public void ZombieMassacreListsFinishedMissionsAtAFifthOfTheRewardsThreeTimesADay()
 	{
 		using (HostRun h = Profile(s => { s["listFinishedMissionsIdx"] = new JArray(0, 1); s["lastRedoMissionDay"] = DateTime.Now.DayOfYear;
-			s["listMissionRedoData"] = new JArray(new JObject { ["missionNum"] = 2, ["doTime"] = 3 }); }))
+			s["listMissionRedoData"] = new JArray(new JObject { ["missionNum"] = 1, ["doTime"] = 3 }); }))
 		{
-			string o = h.Run("wait 1;tap Canvas/WorldMapScene/P_Massacre/LevelChoose(Clone);wait 1;screen;tap btnGo;wait 1;screen;tap btnAccept;wait 1;tap btnFight;wait 3;quit");
-			Assert.Contains("MissionItem(Clone)/PriceDollar/Amount: 100", o);
-			Assert.Contains("MissionItem(Clone)/btnGo [button, not interactable]", o);
+			string o = h.Run("wait 1;tap Canvas/WorldMapScene/P_Massacre/LevelChoose(Clone);wait 1;screen;tap Canvas/ZombieMassacreScene/MissionItemContainer/Mission : 2/btnGo;wait 1;screen;tap btnAccept;wait 1;tap btnFight;wait 3;quit");
+			Assert.Contains("Mission : 1/PriceDollar/Amount: 100", o);
+			Assert.Contains("Mission : 1/btnGo [button, not interactable]", o);
 			Assert.Contains("MissionInfoScene/", o);
-			Assert.Equal(1, DataTests.Save(h).listMissionRedoData.Single(r => r.missionNum == 1).doTime);
+			Assert.Equal(1, DataTests.Save(h).listMissionRedoData.Single(r => r.missionNum == 2).doTime);
 		}
 	}
 
