@@ -180,10 +180,11 @@ public class ShopTests
 		int[] done = { 2, 3, 4, 5, 6, 7 };
 		using (HostRun h = Profile(s => { foreach (JToken q in s["listQuests"].Where(q => done.Contains((int)q["questType"]))) q["currentCount"] = q["countRequire"]; }))
 		{
-			string o = h.Run("wait 1;tap btnQuest;wait 1;screen;" + Times("tap btnClaimRed;wait 0.2", 6) + ";tap btnClaimAllQuest;wait 0.5;screen;tap Canvas/QuestScene/QuestContainer/Quest Top-up any dollar or gold/btnClaim;wait 1;screen;quit");
+			string o = h.Run("wait 1;tap btnQuest;wait 1;screen;" + Times("tap btnClaimRed;wait 0.2", 6) + ";tap btnClaimAllQuest;wait 2;screen;tap Canvas/QuestScene/QuestContainer/Quest Top-up any dollar or gold/btnClaim;wait 1;screen;quit");
 			Assert.Contains("Quest Win mission/Count: (1/1)", o);
 			Assert.Contains("Quest Win mission/btnClaim/CText: Claimed", o);
 			Assert.Contains("QuestScene/btnClaimAllQuest [button, not interactable]", o);
+			Assert.Contains("TopMenu/txtGold: 315", o.Split("scene: ")[2]);
 			Assert.Contains("StoreScene/Tabs/tabGold [toggle on]", o);
 			PlayerSaveDataVersion12 save = DataTests.Save(h);
 			Assert.Equal(1000 + 6 * 2500, save.GetOrSetDollar());
@@ -200,6 +201,7 @@ public class ShopTests
 			Assert.Contains("ArchievementItem(Clone)/Title: Upgrade weapon 1 time(s)", o);
 			Assert.Contains("ArchievementItem(Clone)/Price: 10000", o);
 			Assert.Contains("ArchievementItem(Clone)/Title: Upgrade weapon 5 time(s)", o);
+			Assert.Contains("TopMenu/txtDollar: 13000", o.Split("scene: ")[2]);
 			Assert.Equal(6000 - 3000 + 10000, DataTests.Save(h).GetOrSetDollar());
 		}
 	}

@@ -114,6 +114,7 @@ public class ArchievementScene : MonoBehaviour {
                 PlayerSave.Ins.AddDollar(cfg.rewardDollar[playerArchieve.claimedCount].GetSecureValue<int>());
                 playerArchieve.claimedCount++;
                 Controller.Ins.SchedulePlayerSave();
+                TopMenu.Ins.UpdateView();
                 SetArchievementInfo(ar, cfg);
             });
         }

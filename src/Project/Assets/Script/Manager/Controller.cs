@@ -261,6 +261,7 @@ public class Controller : MonoBehaviour
                 SoundPlayer.Ins.playSound(Constants.ZCSound.HeadShot.ToString(), false);
             }
             bulletHitHeadCount++;
+            MissionHandler.Ins.OnHeadShot();
         });
 
         EventManager.registerIfNotRegister(Constants.ZCEvent.ZombieDie.ToString(), delegate(object u)

@@ -223,6 +223,7 @@ public class QuestScene : MonoBehaviour
                 PlayerSave.Ins.SetClaimAllDailyQuest(curDay);
                 PlayerSave.Ins.AddGold(rw);
                 PlayerSave.Ins.Save();
+                TopMenu.Ins.UpdateView();
             });
         }
         else
