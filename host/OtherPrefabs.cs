@@ -8,8 +8,8 @@ public static partial class Prefabs
 	{
 		Engine.RegisterPrefab("BaseDefense/BasicTurrel", () => BasicTurrelModel("BasicTurrel"));
 		Engine.RegisterPrefab("BaseDefense/firerateTurrel_1", () => BasicTurrelModel("firerateTurrel_1"));
-		Engine.RegisterPrefab("BaseDefense/firerateTurrel_2", EliteTurrelModel);
-		Engine.RegisterPrefab("BaseDefense/firerateTurrel_4", EpicTurrelModel);
+		Engine.RegisterPrefab("BaseDefense/firerateTurrel_2", () => BasicTurrelModel("firerateTurrel_2"));
+		Engine.RegisterPrefab("BaseDefense/firerateTurrel_4", () => BasicTurrelModel("firerateTurrel_4"));
 		Engine.RegisterPrefab("BaseDefense/BasicWall", () => Build.Go("BasicWall", null, typeof(MeshRenderer)));
 		Engine.RegisterPrefab("Misc/TurrelBullet", () => Build.Go("TurrelBullet", null));
 		Engine.RegisterPrefab("Misc/SkinnerHead", () => Build.Go("SkinnerHead", null, typeof(Rigidbody)));
@@ -48,33 +48,6 @@ public static partial class Prefabs
 		Child("GunOrigin", gun);
 		Child("MuzzleFlash", Child("GunTip", Child("Barrel", gun, 0f, 1.223f), 0f, 0.5f), 0f, 0f, false);
 		Child("Receiver", gun, 0f, 1.223f);
-		return t;
-	}
-
-	// The mech turret: legs, torso and two arms aimed through LookTarget, a gun tip on each arm.
-	static GameObject EliteTurrelModel()
-	{
-		GameObject t = Build.Go("firerateTurrel_2", null, typeof(EliteTurrel));
-		Transform look = Child("LookTarget", t.transform, 1f, 5f);
-		foreach (string n in new[] { "LookLeftArm", "LookRightArm", "LookUpperBody", "LookTorso", "LookLeg" }) Child(n, look);
-		Transform upper = Child("UpperBody", Child("Torso", Child("Leg", t.transform), 1f), 0.5f);
-		foreach (string n in new[] { "LeftArm", "RightArm" })
-		{
-			Transform arm = Child(n, upper);
-			Child("AimPoint", arm, 0f, 1f);
-			Child("MuzzleFlash", Child("GunTip", arm, 0f, 1.223f), 0f, 0f, false);
-		}
-		return t;
-	}
-
-	// The four-gun turret: its guns look at ShootTarget.
-	static GameObject EpicTurrelModel()
-	{
-		GameObject t = Build.Go("firerateTurrel_4", null, typeof(EpicTurrel));
-		Child("LookUpperBody", Child("ShootTarget", t.transform, 1f, 5f));
-		Transform upper = Child("UpperBody", t.transform, 1f);
-		foreach (string n in new[] { "LowerGunLeft", "LowerGunRight", "UpperGunLeft", "UpperGunRight" })
-			Child("MuzzleFlash", Child("GunTip", Child(n, upper), 0f, 1.223f), 0f, 0f, false);
 		return t;
 	}
 }

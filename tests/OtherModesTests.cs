@@ -67,7 +67,7 @@ public class OtherModesTests
 		}
 	}
 
-	// The sample timeline sends one Skinner at 3 s: the default turret shoots it down on its way; without the turret it breaks the wall and gets in.
+	// The sample timeline sends one Skinner at 3 s: the default turret, and each fire-rate turret, shoots it down on its way; without the turret it breaks the wall and gets in.
 	[Fact]
 	public void TheTurretStopsTheSkinnerWithoutItTheWallFallsAndTheBaseIsLost()
 	{
@@ -80,7 +80,14 @@ public class OtherModesTests
 			Assert.InRange(Shown(o, "Skinner(Clone)")[2], 15f, 25f);
 			Assert.Contains("Wall/BasicWall(Clone): (0.0, 0.0, 10.0)", o);
 			Assert.DoesNotContain("Game Over", o);
-			host.ChangeSave(save => save["listPlayerUpgrade"] = new JArray(save["listPlayerUpgrade"].Where(u => (int)u["upgradeID"] != (int)Constants.OutPostUpgradeID.BasicTurrel)));
+			foreach (Constants.OutPostUpgradeID turret in new[] { Constants.OutPostUpgradeID.firerateTurrel_2, Constants.OutPostUpgradeID.firerateTurrel_4 })
+			{
+				host.ChangeSave(save => save["listPlayerUpgrade"].First(u => (int)u["slotID"] == 101)["upgradeID"] = (int)turret);
+				o = host.Run(Defend);
+				Assert.Contains(turret + "(Clone)/UpperBody/ScrewPart/GunPart/Barrel/GunTip/TurrelBullet(Clone): (", o);
+				Assert.DoesNotContain("Game Over", o);
+			}
+			host.ChangeSave(save => save["listPlayerUpgrade"] = new JArray(save["listPlayerUpgrade"].Where(u => (int)u["slotID"] != 101)));
 			o = host.Run(Defend);
 			Assert.Contains("reached des : 1", o);
 			Assert.Contains("Game Over", o);
