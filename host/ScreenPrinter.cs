@@ -37,7 +37,7 @@ public static class ScreenPrinter
 		foreach (GameObject g in Engine.HierarchyOrder())
 		{
 			if (!g.activeInHierarchy || (PathOf(g) != name && g.name != name)) continue;
-			string line = PathOf(g) + ": " + g.transform.position;
+			string line = PathOf(g) + ": " + g.transform.position + " facing " + g.transform.forward;
 			LineRenderer lr = g.GetComponent<LineRenderer>();
 			if (lr != null) for (int i = 0; i < lr.numPositions; i++) line += " " + lr.GetPosition(i);
 			Console.WriteLine(line);

@@ -53,8 +53,8 @@ public static partial class Prefabs
 	static void Body(Transform upper, Transform lower)
 	{
 		GameObject hip = Part("Hip", lower, 0, 0.95f, new Vector3(0.4f, 0.3f, 0.25f));
-		hip.AddComponent<Rigidbody>();
-		// as ragdoll bones, the upper body hangs from the hip: a dead body falls out of the line of fire
+		hip.AddComponent<Rigidbody>().isKinematic = true;
+		// as ragdoll bones, the upper body hangs from the hip: a dead body falls out of the line of fire; a living one is animated (kinematic)
 		float y = 0f;
 		if (upper == lower) { upper = hip.transform; y = 0.95f; }
 		Part("Spine", upper, 0, 1.35f - y, new Vector3(0.45f, 0.7f, 0.25f));
@@ -110,7 +110,9 @@ public static partial class Prefabs
 	{
 		GameObject root = Build.Go("Bat", null, typeof(global::Bat));
 		root.tag = "zombie";
-		Build.Go("Hip", root.transform, typeof(Rigidbody), typeof(SphereCollider)).GetComponent<SphereCollider>().radius = 0.25f;
+		GameObject hip = Build.Go("Hip", root.transform, typeof(Rigidbody), typeof(SphereCollider));
+		hip.GetComponent<SphereCollider>().radius = 0.25f;
+		hip.GetComponent<Rigidbody>().isKinematic = true;
 		return root;
 	}
 

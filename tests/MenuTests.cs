@@ -254,5 +254,7 @@ public class MenuTests
 			Assert.Contains("RewardDollar: " + ((int)last["reward"]["dollar"]).ToString("#,#", System.Globalization.CultureInfo.InvariantCulture), s[2]);
 			Assert.StartsWith(last["mapName"] + "\n", s[3]);
 		}
+		// the Nemesis comes by BalanceFactor's drop, which sets the camera's way back; none stands in a wave
+		Assert.DoesNotContain(maps.SelectMany(m => m["spawnData"]["waves"]), w => (int)w["nemesis"] > 0);
 	}
 }

@@ -21,8 +21,8 @@ public class OtherModesTests
 		{
 			string o = host.Run("wait 1;show ZCTest;wait 1;show ZCTest;quit", "ZCTest");
 			float[] a = Shown(o, "ZCTest"), b = Shown(o, "ZCTest", 1);
-			Assert.Equal(3 + 20 * 3, a.Length);
-			Assert.Equal(new float[] { 0, 0, 0 }, a.Skip(3).Take(3));
+			Assert.Equal(6 + 20 * 3, a.Length);
+			Assert.Equal(new float[] { 0, 0, 0 }, a.Skip(6).Take(3));
 			Assert.InRange(a[a.Length - 3], 4.5f, 5f);
 			Assert.NotEqual(a, b);
 		}

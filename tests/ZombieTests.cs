@@ -57,8 +57,9 @@ public class ZombieTests
 		}
 	}
 
-	// Mission 3 with the P90 VIP and a big armor: the boomer's wave ends and the Nemesis drops, chases and smashes (40 a blow); once it has dealt the
-	// damage its balance asks (169 here), a shot makes it flee to NemesisFlee, and the mission goes on to its end.
+	// Mission 3 with the P90 VIP and a big armor: the boomer's wave ends and the Nemesis drops, runs on the ground and smashes (40 a blow); once it has
+	// dealt the damage its balance asks (100), the next shot makes it flee to NemesisFlee, and the mission goes on to its end. The camera that flew
+	// to watch the drop is back facing ahead.
 	[Fact]
 	public void NemesisDropsSmashesAndFleesWhenShotAfterItsDamage()
 	{
@@ -71,13 +72,13 @@ public class ZombieTests
 				save["armorRemainHP"] = 9999;
 				save["listOwnedGun"] = JArray.Parse("[{'name':6,'equipped':true,'equipSlot':1,'currentBullet':500},{'name':3,'equipped':true,'equipSlot':2,'currentBullet':500}]");
 			}, "'boomer':1");
-			string[] s = host.Run(Start + "wait 44;screen;" + string.Concat(Enumerable.Repeat("hold btnFire;wait 2;release btnFire;wait 4;", 3)) + "wait 20;screen;quit").Split("scene: ");
-			Assert.Contains("armorSlider", s[1]);
-			Assert.DoesNotContain("Mission Success", s[1]);
-			Assert.Contains("MissionSuccess: Mission Success", s[2]);
+			string burst = "hold btnFire;wait 2;release btnFire;wait 1;";
+			string[] s = host.Run(Start + "wait 14;" + string.Concat(Enumerable.Repeat(burst, 6)) + "show Main Camera;" + string.Concat(Enumerable.Repeat(burst, 6)) + "wait 20;screen;quit").Split("scene: ");
+			Assert.EndsWith("facing (0.0, 0.0, 1.0)", s[0].Split('\n').Single(l => l.Contains("Main Camera: ")));
+			Assert.Contains("MissionSuccess: Mission Success", s[1]);
 			int blows = 9999 - 30 - DataTests.Save(host).armorRemainHP;
 			Assert.Equal(0, blows % 40);
-			Assert.InRange(blows / 40, 5, 12);
+			Assert.InRange(blows / 40, 3, 4);
 		}
 	}
 }

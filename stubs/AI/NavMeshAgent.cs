@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.AI.NavMeshAgent (Unity engine, not available on .NET): moves straight toward its destination, no navmesh.
+// Stand-in for UnityEngine.AI.NavMeshAgent (Unity engine, not available on .NET): moves straight toward its destination, no navmesh;
+// as on a navmesh, an enabled agent stays on the floor of the host's flat scenes (y 0) and moves in x and z only.
 using System;
 
 namespace UnityEngine.AI
@@ -45,8 +46,13 @@ namespace UnityEngine.AI
 				return false;
 			this.target = target;
 			pathSet = true;
-			remaining = Vector3.Distance(transform.position, target);
+			remaining = Vector3.Distance(Floor(transform.position), Floor(target));
 			return true;
+		}
+
+		static Vector3 Floor(Vector3 v)
+		{
+			return new Vector3(v.x, 0f, v.z);
 		}
 
 		public void ResetPath()
@@ -74,10 +80,11 @@ namespace UnityEngine.AI
 			float dt = Time.deltaTime;
 			bool given = velocityGiven;
 			velocityGiven = false;
+			Vector3 pos = Floor(transform.position);
+			transform.position = pos;
 			if (!pathSet || dt <= 0f)
 				return;
-			Vector3 pos = transform.position;
-			Vector3 to = target - pos;
+			Vector3 to = Floor(target) - pos;
 			float dist = to.magnitude;
 			float wanted = Usable(speed);
 			float stepSpeed = given ? Usable(moveVelocity.magnitude) : wanted;
@@ -99,9 +106,7 @@ namespace UnityEngine.AI
 			transform.position = pos + dir * step;
 			remaining = dist - step;
 			moveVelocity = dir * (step / dt);
-			Vector3 flat = new Vector3(dir.x, 0f, dir.z);
-			if (flat.sqrMagnitude > 1e-8f)
-				transform.rotation = Quaternion.LookRotation(flat);
+			transform.rotation = Quaternion.LookRotation(dir);
 		}
 	}
 }

@@ -85,6 +85,7 @@ public class CameraMan : MonoBehaviour
         currentCamera.GetComponent<CameraShake>().ShakeCamera(1.5f, .05f);
         Invoker.invoke(() => {
             LeanTween.move(currentCamera.gameObject, snapBackPosition, 0.5f).setOnComplete(() => {
+                currentCamera.transform.forward = snapBackDir;
                 currentTargetType = TargetType.None;                                
                 EventManager.fire(Constants.ZCEvent.Nemesis_CameraManFlewedBack.ToString(), null);
             });
