@@ -7,8 +7,6 @@ namespace UnityEngine.AI
 	public class NavMeshAgent : Behaviour
 	{
 		public float speed = 3.5f;
-		public float angularSpeed = 120f;
-		public float acceleration = 8f;
 		public float stoppingDistance;
 
 		[NonSerialized] bool pathSet;
@@ -53,21 +51,6 @@ namespace UnityEngine.AI
 		static Vector3 Floor(Vector3 v)
 		{
 			return new Vector3(v.x, 0f, v.z);
-		}
-
-		public void ResetPath()
-		{
-			pathSet = false;
-			moveVelocity = Vector3.zero;
-			wantedVelocity = Vector3.zero;
-		}
-
-		public bool Warp(Vector3 newPosition)
-		{
-			transform.position = newPosition;
-			if (pathSet)
-				remaining = Vector3.Distance(newPosition, target);
-			return true;
 		}
 
 		static float Usable(float s)

@@ -7,7 +7,6 @@ namespace UnityEngine
 	public struct AnimatorStateInfo
 	{
 		int nameHash;
-		int pathHash;
 		float normTime;
 		float clipLength;
 		bool looping;
@@ -15,23 +14,15 @@ namespace UnityEngine
 		internal AnimatorStateInfo(string name, float normalizedTime, float length, bool loop)
 		{
 			nameHash = name == null ? 0 : Animator.StringToHash(name);
-			pathHash = name == null ? 0 : Animator.StringToHash("Base Layer." + name);
 			normTime = normalizedTime;
 			clipLength = length;
 			looping = loop;
 		}
 
 		public int shortNameHash { get { return nameHash; } }
-		public int fullPathHash { get { return pathHash; } }
 		public float normalizedTime { get { return normTime; } }
 		public float length { get { return clipLength; } }
 		public bool loop { get { return looping; } }
-
-		public bool IsName(string name)
-		{
-			int h = Animator.StringToHash(name);
-			return h != 0 && (h == nameHash || h == pathHash);
-		}
 	}
 
 	public class Animator : Behaviour
@@ -73,13 +64,9 @@ namespace UnityEngine
 		public Quaternion rootRotation { get { return transform.rotation; } }
 
 		public void SetFloat(string name, float value) { floats[name] = value; }
-		public float GetFloat(string name) { float v; return floats.TryGetValue(name, out v) ? v : 0f; }
 		public void SetInteger(string name, int value) { ints[name] = value; }
-		public int GetInteger(string name) { int v; return ints.TryGetValue(name, out v) ? v : 0; }
 		public void SetBool(string name, bool value) { bools[name] = value; }
-		public bool GetBool(string name) { bool v; return bools.TryGetValue(name, out v) && v; }
 		public void SetTrigger(string name) { triggers.Add(name); }
-		public void ResetTrigger(string name) { triggers.Remove(name); }
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
@@ -155,10 +142,6 @@ namespace UnityEngine
 			switch (t.condition)
 			{
 				case AnimatorStandInController.Condition.Trigger: return triggers.Contains(t.parameter);
-				case AnimatorStandInController.Condition.Bool: return GetBool(t.parameter) == (t.value != 0f);
-				case AnimatorStandInController.Condition.Int: return GetInteger(t.parameter) == (int)t.value;
-				case AnimatorStandInController.Condition.FloatGreater: return GetFloat(t.parameter) > t.value;
-				case AnimatorStandInController.Condition.FloatLess: return GetFloat(t.parameter) < t.value;
 				default: return stateTime >= current.length;
 			}
 		}

@@ -6,7 +6,7 @@ namespace UnityEngine
 {
 	public class AnimatorStandInController
 	{
-		public enum Condition { Trigger, Bool, Int, FloatGreater, FloatLess, ExitTime }
+		public enum Condition { Trigger, ExitTime }
 
 		// An animation event: at clip time `time` (seconds) the Animator sends `functionName` with `parameter` (or none) to its GameObject.
 		public class Event
@@ -32,14 +32,13 @@ namespace UnityEngine
 			}
 		}
 
-		// from is a state name or "Any"; ExitTime goes to `to` when the clip has played once, the others when the parameter matches.
+		// from is a state name or "Any"; ExitTime goes to `to` when the clip has played once, Trigger when its trigger is set.
 		public class Transition
 		{
 			public string from;
 			public string to;
 			public Condition condition;
 			public string parameter;
-			public float value;
 		}
 
 		public const string Any = "Any";
@@ -58,17 +57,13 @@ namespace UnityEngine
 			return s;
 		}
 
-		public AnimatorStandInController AddTransition(string from, string to, Condition condition, string parameter = null, float value = 0f)
+		public AnimatorStandInController AddTransition(string from, string to, Condition condition, string parameter = null)
 		{
-			transitions.Add(new Transition { from = from, to = to, condition = condition, parameter = parameter, value = value });
+			transitions.Add(new Transition { from = from, to = to, condition = condition, parameter = parameter });
 			return this;
 		}
 
 		public AnimatorStandInController OnTrigger(string from, string to, string trigger) { return AddTransition(from, to, Condition.Trigger, trigger); }
-		public AnimatorStandInController OnBool(string from, string to, string name, bool value) { return AddTransition(from, to, Condition.Bool, name, value ? 1f : 0f); }
-		public AnimatorStandInController OnInt(string from, string to, string name, int value) { return AddTransition(from, to, Condition.Int, name, value); }
-		public AnimatorStandInController OnFloatAbove(string from, string to, string name, float value) { return AddTransition(from, to, Condition.FloatGreater, name, value); }
-		public AnimatorStandInController OnFloatBelow(string from, string to, string name, float value) { return AddTransition(from, to, Condition.FloatLess, name, value); }
 		public AnimatorStandInController AtEnd(string from, string to) { return AddTransition(from, to, Condition.ExitTime); }
 
 		public State FindState(string name)

@@ -32,6 +32,5 @@ namespace UnityEngine
 		public void SetFloat(string name, float value) { floats[name] = value; }
 		public float GetFloat(string name) { float f; return floats.TryGetValue(name, out f) ? f : 0f; }
 		public void SetTexture(string name, Texture value) { textures[name] = value; }
-		public Texture GetTexture(string name) { Texture t; return textures.TryGetValue(name, out t) ? t : null; }
 	}
 }

@@ -5,7 +5,6 @@ namespace UnityEngine
     {
         float m_Alpha = 1f;
         bool m_Interactable = true;
-        bool m_BlocksRaycasts = true;
         bool m_IgnoreParentGroups;
 
         public float alpha
@@ -18,12 +17,6 @@ namespace UnityEngine
         {
             get { return m_Interactable; }
             set { m_Interactable = value; }
-        }
-
-        public bool blocksRaycasts
-        {
-            get { return m_BlocksRaycasts; }
-            set { m_BlocksRaycasts = value; }
         }
 
         public bool ignoreParentGroups

@@ -20,15 +20,8 @@ namespace UnityEngine
 		public virtual int height { get { return 1; } set { } }
 	}
 
-	public class Texture2D : Texture
-	{
-		public Texture2D() { }
-		public Texture2D(int width, int height) { }
-	}
-
 	public sealed class Sprite : Object
 	{
-		public Texture2D texture { get { return new Texture2D(); } }
 	}
 
 	public sealed class Font : Object { }

@@ -69,8 +69,5 @@ namespace UnityEngine
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
 		public Coroutine StartCoroutine(string methodName) { return Engine.StartCoroutine(this, Engine.CallMessage(this, methodName, null) as IEnumerator); }
 		public void StopCoroutine(Coroutine routine) { Engine.StopCoroutine(this, routine); }
-		public void StopAllCoroutines() { Engine.StopCoroutine(this, null); }
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 }

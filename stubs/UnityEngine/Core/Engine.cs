@@ -35,7 +35,6 @@ namespace UnityEngine
 		// ---------- host API ----------
 		public static void RegisterScene(string name, Action builder) { sceneBuilders[name] = builder; }
 		public static void RegisterPrefab(string path, Func<GameObject> builder) { prefabBuilders[path] = builder; }
-		public static bool HasScene(string name) { return sceneBuilders.ContainsKey(name); }
 		public static void PressKey(KeyCode key) { keysQueued.Add(key); }
 
 		public static void LoadSceneNow(string name)

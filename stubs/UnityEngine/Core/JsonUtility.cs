@@ -94,11 +94,5 @@ namespace UnityEngine
 			try { return JsonConvert.DeserializeObject(json, type, settings); }
 			catch (JsonException e) { throw new ArgumentException("JSON parse error: " + e.Message, e); }
 		}
-
-		public static void FromJsonOverwrite(string json, object objectToOverwrite)
-		{
-			try { JsonConvert.PopulateObject(json, objectToOverwrite, settings); }
-			catch (JsonException e) { throw new ArgumentException("JSON parse error: " + e.Message, e); }
-		}
 	}
 }

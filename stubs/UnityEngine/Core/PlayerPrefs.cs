@@ -51,7 +51,6 @@ namespace UnityEngine
 		public static void SetString(string key, string value) { Remove(key); S.strings[key] = value; Save(); }
 		public static bool HasKey(string key) { return S.ints.ContainsKey(key) || S.floats.ContainsKey(key) || S.strings.ContainsKey(key); }
 		public static void DeleteKey(string key) { Remove(key); Save(); }
-		public static void DeleteAll() { store = new Store(); Save(); }
 
 		public static void Save()
 		{

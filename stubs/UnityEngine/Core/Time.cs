@@ -24,7 +24,6 @@ namespace UnityEngine
 	public static class Input
 	{
 		public static bool GetKeyDown(KeyCode key) { return Engine.keysDown.Contains(key); }
-		public static bool GetKey(KeyCode key) { return Engine.keysDown.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return Engine.keysUp.Contains(key); }
 	}
 

@@ -42,8 +42,6 @@ namespace UnityEngine
 			done = true;
 		}
 
-		public bool isDone { get { return done; } }
-
 		public string error { get { return done ? failure : null; } }
 
 		public byte[] bytes { get { return done ? body : new byte[0]; } }

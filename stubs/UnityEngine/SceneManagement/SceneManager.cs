@@ -10,8 +10,6 @@ namespace UnityEngine.SceneManagement
 		string sceneName;
 		internal Scene(string name) { sceneName = name; }
 		public string name { get { return sceneName; } }
-		public bool isLoaded { get { return sceneName != null; } }
-		public bool IsValid() { return sceneName != null; }
 	}
 
 	public static class SceneManager
