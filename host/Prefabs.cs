@@ -12,6 +12,8 @@ public static partial class Prefabs
 		RegisterShop();
 		RegisterBattle();
 		RegisterZombies();
+		foreach (Constants.ZCResName font in Enum.GetValues(typeof(Constants.ZCResName)))
+			if (font.ToString().StartsWith("Font_")) Engine.RegisterAsset("Misc/" + font, new Font { name = font.ToString() });
 	}
 
 	// The persistent "Controller" prefab that Creator instantiates: the game's singletons live on it.

@@ -22,6 +22,7 @@ namespace UnityEngine
 		static readonly Dictionary<string, Action> sceneBuilders = new Dictionary<string, Action>();
 		static readonly Dictionary<string, Func<GameObject>> prefabBuilders = new Dictionary<string, Func<GameObject>>();
 		static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
+		internal static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
 		static int loadingDepth, assetDepth, sceneGen;
 		static string pendingScene;
 		internal static string activeScene = "";
@@ -35,6 +36,7 @@ namespace UnityEngine
 		// ---------- host API ----------
 		public static void RegisterScene(string name, Action builder) { sceneBuilders[name] = builder; }
 		public static void RegisterPrefab(string path, Func<GameObject> builder) { prefabBuilders[path] = builder; }
+		public static void RegisterAsset(string path, Object asset) { assets[path] = asset; }
 		public static void PressKey(KeyCode key) { keysQueued.Add(key); }
 
 		public static void LoadSceneNow(string name)

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Resources (Unity engine, not available on .NET): text files from the copied Resources
-// folder, prefabs from the host's registry, blank placeholders for art and sound.
+// folder, prefabs and assets (fonts) from the host's registry, blank placeholders for art and sound.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -16,6 +16,8 @@ namespace UnityEngine
 
 		public static Object Load(string path, Type type)
 		{
+			Object asset;
+			if (Engine.assets.TryGetValue(path, out asset) && type.IsInstanceOfType(asset)) return asset;
 			if (type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
 			{
 				GameObject prefab = Engine.LoadPrefab(path);

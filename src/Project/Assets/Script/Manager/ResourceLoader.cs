@@ -68,13 +68,7 @@ public class ResourceLoader : MonoBehaviour {
 	}
 
 	Object LoadMiscResource(string resName) {
-		Object res;
-		if (resName.StartsWith("Font_")) {
-			res = Resources.Load<Font>(MISC_FOLDER + resName);
-		}
-		else {
-			res = Resources.Load(MISC_FOLDER + resName);
-		}
+		Object res = Resources.Load(MISC_FOLDER + resName);
 		if (res != null) {
 			miscResources[resName] = res;
 		}
