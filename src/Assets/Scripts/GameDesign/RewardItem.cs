@@ -1,11 +1,11 @@
 public class RewardItem
 {
-	public Constants.ItemType itemType;
-	public object subType;
+    public Constants.ItemType itemType;
+    public object subType;
 
-	public RewardItem(Constants.ItemType itemType, object subType)
-	{
-		this.itemType = itemType;
-		this.subType = subType;
-	}
+    public RewardItem(Constants.ItemType itemType, object subType)
+    {
+        this.itemType = itemType;
+        this.subType = subType;
+    }
 }
