@@ -222,7 +222,8 @@ public class PlayerSaveDataVersion12 : PlayerSaveDataVersion
 		shareCount = 0;
 		lastShareDay = -1;
 		rewardShareidx = 0;
-		listPlayerUpgrade = null; SetNewDataDefaultValue();
+		listPlayerUpgrade = null;
+		SetNewDataDefaultValue();
 	}
 
 	public override void SetField (PlayerSave.SaveField field, object data)

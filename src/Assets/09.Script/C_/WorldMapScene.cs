@@ -31,7 +31,8 @@ public class WorldMapScene : MonoBehaviour
             else if (PlayerSave.Ins.LastLoginDay < currentDay)
             {
                 // Didn't login for more than 1 day
-                PlayerSave.Ins.LoginStreak = 1; PlayerSave.Ins.ClaimedLoginStreak = 0; // reset streak
+                PlayerSave.Ins.LoginStreak = 1; // reset streak
+                PlayerSave.Ins.ClaimedLoginStreak = 0;
             }
 
             if (PlayerSave.Ins.LastLoginDay != Utils.GetCurrentDayOfYear ())

@@ -253,7 +253,10 @@ public class Constants
 		EliteTurrel,
 		EpicTurrel,
 		BasicWall,
-		Drone, firerateTurrel_1, firerateTurrel_2, firerateTurrel_4
+		Drone,
+		firerateTurrel_1,
+		firerateTurrel_2,
+		firerateTurrel_4
 	}
 
 	public enum PlacementName
