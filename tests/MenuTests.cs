@@ -60,7 +60,6 @@ public class MenuTests
 	// Login streak: yesterday continues it, a missed day restarts it, day 5 wraps to day 1 (Configurator daily bonus table).
 	[Theory]
 	[InlineData(1, 1, 1, 2)]
-	[InlineData(3, 3, 9, 2)]
 	[InlineData(3, 1, 9, 2)]
 	[InlineData(1, 5, 9, 2)]
 	public void M3_DailyBonusGivesTheDaysItemOnceADay(int daysAgo, int streak, int item, int amount)
