@@ -164,7 +164,7 @@ public class ShopTests
 			new JObject { ["name"] = 3, ["equipped"] = true, ["equipSlot"] = 2, ["currentBullet"] = 500 }); }))
 		{
 			string[] s = h.Run("wait 2;tap LevelChoose(Clone);wait 1;tap btnAccept;wait 1;tap btnFight;wait 3;tap TapToStart;wait 10;drag FPSAimInput 0 48;" + Times("hold btnFire;wait 2.5;release btnFire;wait 3", 18)
-				+ ";wait 20;screen;tap btnOK;wait 1;tap Chest(Clone);wait 0.5;screen;tap btnOK;tap Chest(Clone);tap Chest(Clone);wait 0.5;screen;tap btnWatchVideo;wait 1;screen;tap btnOK;"
+				+ ";wait 20;screen;tap btnOK;wait 1;tap Chest(Clone);wait 0.5;screen;tap btnOK;tap Chest(Clone);tap Chest(Clone);wait 0.5;screen;tap Canvas/DialogLayer/DialogSpecialItem(Clone)/btnOK;wait 0.5;tap btnWatchVideo;wait 1;screen;tap btnOK;"
 				+ "tap btnOpenGold;tap Chest(Clone);tap Chest(Clone);tap Chest(Clone);screen;wait 2;screen;quit").Split("scene: ");
 			Assert.Contains("MissionResultScene/MissionSuccess: Mission Success", s[1]);
 			Assert.Contains("DialogSpecialItem(Clone)/ItemName: 10% Money Coupon", s[2]);
@@ -172,7 +172,8 @@ public class ShopTests
 			Assert.Contains("Can not connect to ad server. Please come back later.", s[4]);
 			Assert.Equal(6, s[5].Split('\n').Count(l => l.EndsWith("_opened [button]")));
 			Assert.Contains("Canvas/WorldMapScene/btnQuickPlay [button]", s[6]);
-			// the first win's coupon is kept; the five other chests draw from weighted loot that may hold another one
+			// the first win's coupon is kept; the five other chests draw from weighted loot that may hold another one, whose dialog
+			// (closed above if a free chest drew it) would hold the ad server's answer back
 			Assert.InRange(DataTests.Save(h).GetListPlayerItems().Single(i => i.itemID == Constants.ItemID.CouponMoney10).amount, 1, 6);
 		}
 	}
