@@ -8,7 +8,7 @@ using Xunit;
 public class OtherModesTests
 {
 	// The numbers in the lines `show NAME` printed (position, then a LineRenderer's points) for NAME.
-	static float[] Shown(string output, string name, int nth = 0)
+	internal static float[] Shown(string output, string name, int nth = 0)
 	{
 		string line = output.Split('\n').Where(l => l.StartsWith(name + ": ")).ElementAt(nth);
 		return Regex.Matches(line.Substring(name.Length), @"-?\d+\.\d+").Select(m => float.Parse(m.Value, System.Globalization.CultureInfo.InvariantCulture)).ToArray();

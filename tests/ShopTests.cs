@@ -29,8 +29,8 @@ public class ShopTests
 		{
 			string o = h.Run("wait 1;tap btnWeaponShop;wait 1;tap Gun M4A1;show ViewingWeapon;drag GunRotationInput 90 0;show ViewingWeapon;tap btnPreview;wait 1;screen;tap btnCancel;wait 1;screen;quit");
 			// a drag of 90 turns the model a quarter turn about its upright axis: the two facings are at right angles
-			float[][] facing = o.Split('\n').Where(l => l.StartsWith("Canvas/WeaponShopScene/ViewingWeapon: ")).Select(l => l.Split("facing (")[1].TrimEnd(')').Split(", ").Select(x => float.Parse(x, System.Globalization.CultureInfo.InvariantCulture)).ToArray()).ToArray();
-			Assert.InRange(facing[0][0] * facing[1][0] + facing[0][2] * facing[1][2], -0.15f, 0.15f);
+			float[] before = OtherModesTests.Shown(o, "Canvas/WeaponShopScene/ViewingWeapon"), after = OtherModesTests.Shown(o, "Canvas/WeaponShopScene/ViewingWeapon", 1);
+			Assert.InRange(before[3] * after[3] + before[5] * after[5], -0.15f, 0.15f);
 			Assert.Contains("WeaponShopScene/GunName: M4A1", o);
 			Assert.Contains("WeaponShopScene/GunAmmo: 30/360", o);
 			Assert.Contains("btnEquip/Lock/TextRank: 9", o);
