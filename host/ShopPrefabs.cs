@@ -40,7 +40,7 @@ public static partial class Prefabs
 		});
 		Engine.RegisterPrefab("UI/DialogGunPreviewer", () =>
 		{
-			DialogGunPreviewr d = Sb.Root<DialogGunPreviewr>("DialogGunPreviewer", null);
+			DialogGunPreviewer d = Sb.Root<DialogGunPreviewer>("DialogGunPreviewer", null);
 			d.vidPlayer = Build.Ui("Video", d.transform, typeof(Image), typeof(AudioSource), typeof(VideoPlayer)).GetComponent<VideoPlayer>();
 			d.btnCancel = Sb.B("btnCancel", d.transform);
 			return d.gameObject;

@@ -108,10 +108,12 @@ public class MenuTests
 	[Fact]
 	public void M6_QuickPlayOpensTheLoadoutOfTheNextUnfinishedMission()
 	{
-		using (HostRun host = Played(s => s["listFinishedMissionsIdx"] = new JArray(0)))
+		// the save holds the Glock alone, as a save of version 10 may, so slot 2 is empty
+		using (HostRun host = Played(s => { s["listFinishedMissionsIdx"] = new JArray(0); ((JArray)s["listOwnedGun"]).RemoveAt(1); }))
 		{
 			string[] s = Screens(host.Run(Map + "tap btnQuickPlay;wait 1;screen;tap btnFight;wait 3;screen;quit"));
 			Assert.Contains("InventoryScene/Slot1/Name: Glock", s[1]);
+			Assert.DoesNotContain("btnSwitchWeapon", s[1]);
 			Assert.StartsWith("Hospital\n", s[2]);
 		}
 	}

@@ -184,8 +184,9 @@ public class ShopTests
 		int[] done = { 2, 3, 4, 5, 6, 7 };
 		using (HostRun h = Profile(s => { foreach (JToken q in s["listQuests"].Where(q => done.Contains((int)q["questType"]))) q["currentCount"] = q["countRequire"]; }))
 		{
-			string o = h.Run("wait 1;tap btnQuest;wait 1;screen;" + Times("tap btnClaimRed;wait 0.2", 6) + ";tap btnClaimAllQuest;wait 2;screen;tap Canvas/QuestScene/QuestContainer/Quest Top-up any dollar or gold/btnClaim;wait 1;screen;quit");
+			string o = h.Run("wait 1;tap btnQuest;wait 1;tap Canvas/QuestScene/QuestContainer/Quest Invite friends/btnClaim;wait 0.5;screen;" + Times("tap btnClaimRed;wait 0.2", 6) + ";tap btnClaimAllQuest;wait 2;screen;tap Canvas/QuestScene/QuestContainer/Quest Top-up any dollar or gold/btnClaim;wait 1;screen;quit");
 			Assert.Contains("Quest Win mission/Count: (1/1)", o);
+			Assert.Contains("Quest Invite friends/Count: (0/5)", o);
 			Assert.Contains("Quest Win mission/btnClaim/CText: Claimed", o);
 			Assert.Contains("QuestScene/btnClaimAllQuest [button, not interactable]", o);
 			Assert.Contains("TopMenu/txtGold: 315", o.Split("scene: ")[2]);
@@ -251,6 +252,13 @@ public class ShopTests
 			PlayerSaveDataVersion12 save = DataTests.Save(h);
 			Assert.Equal(2300 - 2 * 220, save.GetOrSetGold());
 			Assert.Equal(11000 - 10000, save.GetOrSetDollar());
+			// an owned upgrade that is not equipped shows and raises its own level; the top layer is back when the base is entered again
+			string[] s = h.Run("wait 1;" + Times("key A", 6) + ";tap btnMainBase;wait 1;tap Slot Turrel 2;wait 1;tap Upgrade firerate Turrel_ 1;screen;"
+				+ "tap btnRed;tap btnYes;wait 1;tap btnBack;wait 1;tap btnMainBase;wait 1;screen;quit").Split("scene: ");
+			Assert.Contains("MainBaseTopLayer/StarNum: x 0", s[1]);
+			Assert.Contains("MainBaseTopLayer/btnRed/Upgrade/UpgradePrice: 30000", s[1]);
+			Assert.Contains("MainBaseTopLayer/StarNum: x 1", s[2]);
+			Assert.Equal(new[] { "BasicTurrel 1", "firerateTurrel_1 1" }, DataTests.Save(h).listPlayerUpgrade.Where(u => u.slotID == 102).Select(u => u.upgradeID + " " + u.startIdx));
 		}
 	}
 

@@ -263,6 +263,9 @@ public class SceneHandler : MonoBehaviour {
                 mainBaseScene.ShowTopLayerUI(false);
             }
             nextScene.gameObject.SetActive(true);
+            if(nextScene == mainBaseScene.transform) {
+                mainBaseScene.ShowTopLayerUI(true);
+            }
             if(onComplete != null) {
                 onComplete();
             }

@@ -358,7 +358,10 @@ public class InventoryScene : MonoBehaviour
         var gunEnum2 = PlayerSave.Ins.GetGunAtSlot(cateIndex);
         var gunSave2 = PlayerSave.Ins.GetPlayerWeapon(gunEnum2);
         var gunCfg2 = Configurator.Ins.GetWeaponConfig(gunEnum2);
-        this.SetSlotInfo(this.slot2, gunEnum2, Mapping.GetGunName(gunEnum2), gunSave2.currentStarIdx, gunCfg2.clipSize, gunSave2.currentBullet);
+        if (gunSave2 != null)
+        {
+            this.SetSlotInfo(this.slot2, gunEnum2, Mapping.GetGunName(gunEnum2), gunSave2.currentStarIdx, gunCfg2.clipSize, gunSave2.currentBullet);
+        }
 
         btnSwitchWeapon.gameObject.SetActive(true);
         btnSwitchWeapon.onClick.RemoveAllListeners();

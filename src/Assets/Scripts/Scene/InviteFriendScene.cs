@@ -134,7 +134,7 @@ public class InviteFriendScene : MonoBehaviour
 
     private void AppInviteResult(IAppInviteResult result)
     {
-        if (result.Error == null)
+        if (result.Error == null && !result.Cancelled)
         {
             MissionHandler.Ins.OnInviteFriend(1);
             SetSliderAndClaimInfo();

@@ -6,7 +6,7 @@ public class Fx {
         LeanTween.cancel(text.gameObject);
         int fromValue_int = 0;
         if (fromValue == -99 && text.GetText() != string.Empty) {
-            fromValue_int = int.Parse(text.GetText());
+            fromValue_int = int.Parse(text.GetText(), System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture);
         }
         else {
             fromValue_int = fromValue;

@@ -105,7 +105,7 @@ public class WeaponShopScene : MonoBehaviour
 
     void OnClickPreView()
     {
-        DialogGunPreviewr o = DialogMan.Ins.CreateDialogPreviewGun();
+        DialogGunPreviewer o = DialogMan.Ins.CreateDialogPreviewGun();
         o.SetGun(selectedWeapon);
     }
 
@@ -282,6 +282,8 @@ public class WeaponShopScene : MonoBehaviour
                     o1.SetAboutToEquipGunName(this.selectedWeapon);
                     o1.SetOkAction(delegate (Constants.ZCWeapon unEquippedGun, Constants.ZCWeapon u2, Constants.ZCWeapon u3, Constants.ZCWeapon u4) {
                         UpdateViewForBottomGun();
+                        listGunInShop[selectedGunIdx].SetSelected(true);
+                        OnClickGun(selectedWeapon);
                     });
                 });
             }

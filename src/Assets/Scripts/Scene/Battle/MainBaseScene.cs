@@ -256,7 +256,7 @@ public class MainBaseScene : MonoBehaviour
             }
 
             int maxLength = upgradeOutPostCfg.listUpgradeInfo.Count;
-            PlayerOutPostUpgrade activeN = MainBaseHandler.GetActivePlayerOutPostUpgradeFrom(selectedSlot);
+            PlayerOutPostUpgrade activeN = MainBaseHandler.GetPlayerOutPostUpgradeFrom(selectedSlot).Find(u => u.upgradeID == upgradeOutPostCfg.upgradeID);
             int upgradeIndex = activeN.startIdx;
 
             if (upgradeIndex >= maxLength) //can't be upgrade, already max
@@ -295,7 +295,7 @@ public class MainBaseScene : MonoBehaviour
 
 
         name.SetText(Utils.InsertSpaceBeettweenUpperOrNumber(upgradeOutPostCfg.upgradeID.ToString()));
-        var activeOne = MainBaseHandler.GetActivePlayerOutPostUpgradeFrom(selectedSlot);
+        var activeOne = MainBaseHandler.GetPlayerOutPostUpgradeFrom(selectedSlot).Find(u => u.upgradeID == upgradeOutPostCfg.upgradeID);
         if (owned)
         {
             starNum.SetText("x " + activeOne.startIdx);
@@ -420,7 +420,7 @@ public class MainBaseScene : MonoBehaviour
             bool affordable = PlayerSave.Ins.AffordableDollar(dollarCost);
             if (affordable)
             {
-                var activeUpgrade = MainBaseHandler.GetActivePlayerOutPostUpgradeFrom(selectedSlot);
+                var activeUpgrade = MainBaseHandler.GetPlayerOutPostUpgradeFrom(selectedSlot).Find(u => u.upgradeID == upgradeItemCfg.upgradeID);
                 PlayerSave.Ins.SubDollar(dollarCost);
                 activeUpgrade.startIdx++;
                 TopMenu.Ins.UpdateView();

@@ -170,10 +170,10 @@ public class DialogMan : MonoBehaviour
 		PushDialog (o);
 	}
 
-	internal DialogGunPreviewr CreateDialogPreviewGun ()
+	internal DialogGunPreviewer CreateDialogPreviewGun ()
 	{
 		var o = ((GameObject)Instantiate (ResourceLoader.Ins.Load<UnityEngine.Object> ("UI/DialogGunPreviewer")));
-		var d = o.GetComponent<DialogGunPreviewr> ();
+		var d = o.GetComponent<DialogGunPreviewer> ();
 		PushDialog (o);
 		return d;
 	}

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public class DialogGunPreviewr : MonoBehaviour
+public class DialogGunPreviewer : MonoBehaviour
 {
 	public Button btnCancel;
 	public VideoPlayer vidPlayer;

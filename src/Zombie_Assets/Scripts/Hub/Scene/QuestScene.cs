@@ -146,7 +146,7 @@ public class QuestScene : MonoBehaviour
 
     void AppInviteResult(IAppInviteResult result)
     {
-        if (result.Error == null)
+        if (result.Error == null && !result.Cancelled)
         {
             MissionHandler.Ins.OnInviteFriend(1);
             OnEnable();

@@ -130,7 +130,7 @@ public class OpenChestScene : MonoBehaviour {
 			float rndNumb = Random.Range(0, percents[percents.Count-1]);
 			
 			for(int i = 0; i < percents.Count; i++){
-				if(rndNumb < percents[i]){
+				if(rndNumb <= percents[i]){
 					indexReward = i;
 					break;
 				}

@@ -24,10 +24,10 @@ public class DialogTrainingCountDown : MonoBehaviour {
 		});
 		EventManager.registerIfNotRegister (Constants.ZCEvent.TapjoyWatchVideoForTrainingComplete.ToString (), OnWatchVideoComplete);
 	}
-	void OnDestroy(){
+	void Destroy(){
 		EventManager.removeListener (Constants.ZCEvent.TapjoyWatchVideoForTrainingComplete.ToString (), OnWatchVideoComplete);
 	}
-	void OnWatchVideoComplete(System.Object data)
+	static void OnWatchVideoComplete(System.Object data)
     {
 		SceneHandler.ToTraining();
     }
