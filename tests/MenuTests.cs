@@ -42,6 +42,8 @@ public class MenuTests
 			Assert.Contains("P_City/LevelChoose(Clone)/CText: Level 1", map);
 			Assert.Contains("P_Subway/LevelChoose(Clone)/CText: Level 3", map);
 			Assert.DoesNotContain("P_Massacre/", map);
+			host.ChangeSave(s => s["exp"] = 400000);
+			Assert.Contains("TopMenu/txtRank: Rank 32", host.Run("wait 1;tap btnLater;wait 1;screen;quit"));
 		}
 	}
 

@@ -524,6 +524,10 @@ public class PlayerSave
                 return i + 1;
             }
         }
+        if (exp >= listExpCfg[listExpCfg.Count - 1])
+        {
+            return listExpCfg.Count;
+        }
         Debug.Log("error");
         return 0;
     }

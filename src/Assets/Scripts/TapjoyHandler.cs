@@ -122,18 +122,21 @@ public class TapjoyHandler : MonoBehaviour
 
             if(userTapAction == Constants.Tapjoy_UserTapAction.TapFreeGold)
             {
-                ShowPlacement(Constants.PlacementName.TapFreeGold);
+                ShowPlacement(Constants.PlacementName.TapFreeGold, globalCallBack);
             }
             else
             {
                 if(userTapAction == Constants.Tapjoy_UserTapAction.TapOpenChest || userTapAction == Constants.Tapjoy_UserTapAction.TapWatchVideoForEnterTraining)
                 {
-                    ShowPlacement(Constants.PlacementName.TapOpenChest);
+                    ShowPlacement(Constants.PlacementName.TapOpenChest, globalCallBack);
                 }
             }
         }
         preUserTapAction = userTapAction;
-        userTapAction = Constants.Tapjoy_UserTapAction.None;
+        if (userTapAction != Constants.Tapjoy_UserTapAction.TapOpenChest && userTapAction != Constants.Tapjoy_UserTapAction.TapWatchVideoForEnterTraining)
+        {
+            userTapAction = Constants.Tapjoy_UserTapAction.None;
+        }
         Controller.Ins.SchedulePlayerSave();
     }
 

@@ -38,8 +38,9 @@ public class EventManager {
         listeners.Add(listener);
 
         if (eventPool.ContainsKey(eventType)) {
+            object pooled = eventPool[eventType];
             Invoker.invokeLaterFrame(() => {
-                listener(eventPool[eventType]);
+                listener(pooled);
                 eventPool.Remove(eventType);
             });
         }

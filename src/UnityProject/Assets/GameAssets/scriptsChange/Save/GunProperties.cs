@@ -28,6 +28,7 @@ public class GunTechnicalProperties
         this.fRate = other.fRate;
         this.reloadTime = other.reloadTime;
         this.reCoil = other.reCoil;
+        this.upgradeDollar = other.upgradeDollar;
     }
 
     //result = base * (1 + this)
