@@ -88,7 +88,9 @@ public class OtherModesTests
 				Assert.DoesNotContain("Game Over", o);
 			}
 			host.ChangeSave(save => save["listPlayerUpgrade"] = new JArray(save["listPlayerUpgrade"].Where(u => (int)u["slotID"] != 101)));
-			o = host.Run(Defend);
+			// once the wall has fallen the Skinner walks on to the outpost at the origin, and is lost there, not at the wall
+			o = host.Run("wait 2;tap btnMainBaseDefense;" + string.Concat(Enumerable.Repeat("wait 1;show Skinner(Clone);", 35)) + "show BasicWall(Clone);quit");
+			Assert.InRange(Shown(o, "Skinner(Clone)", Regex.Matches(o, @"Skinner\(Clone\): \(").Count - 1)[2], 0f, 4f);
 			Assert.Contains("reached des : 1", o);
 			Assert.Contains("Game Over", o);
 			Assert.Contains("Skinner(Clone): none", o);

@@ -65,7 +65,10 @@ public class Nemesis : BaseZombie
     private void OnGetHit(object hitInfo)
     {
         HitInfo hitInfoReal = (hitInfo as HitInfo);
-        Controller.Ins.DrawZombieHitBlood(hitInfoReal.rayCastInfo.point);
+        if (hitInfoReal.tagData != null && hitInfoReal.tagData.ContainsKey(HitInfo.hitZombie) && hitInfoReal.tagData[HitInfo.hitZombie] as BaseZombie == this)
+        {
+            Controller.Ins.DrawZombieHitBlood(hitInfoReal.rayCastInfo.point);
+        }
         if (hitInfoReal.hitGun != Constants.ZCWeapon.Tesla)
         {
             return;

@@ -19,6 +19,10 @@ public class FootMotor : Motor {
 
     public override void MoveTo(Vector3 pos)
     {        
+        if (agent.speed == 0 && preSpeed > 0)
+        {
+            Resume();
+        }
         agent.destination = pos;
     }
 
@@ -59,7 +63,10 @@ public class FootMotor : Motor {
     float preSpeed = -1;
     public void Stop(bool completely = false)
     {
-        preSpeed = agent.speed;
+        if (agent.speed > 0)
+        {
+            preSpeed = agent.speed;
+        }
         agent.speed = 0;
         if (completely)
         {

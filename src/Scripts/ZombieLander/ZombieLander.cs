@@ -77,7 +77,7 @@ public class ZombieLander : Zombies
     protected bool alreadyHideLimp = false;
     protected void HideLimp(int hitAnimInt)
     {
-        if (alreadyHideLimp) return;
+        if (alreadyHideLimp || hitAnimInt == hitBody) return;
         alreadyHideLimp = true;
 
         if (hitAnimInt == hitHead)
@@ -90,6 +90,7 @@ public class ZombieLander : Zombies
         }
         else if (hitAnimInt == hitRightHand)
         {
+            rightHand.gameObject.SetActive(false);
         }
         else if (hitAnimInt == hitLeftLeg)
         {

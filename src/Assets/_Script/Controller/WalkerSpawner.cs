@@ -91,7 +91,7 @@ public class WalkerSpawner : MonoBehaviour
             return;
         }
 
-        if (balanceInfo != null)
+        if (balanceInfo != null && balanceInfo.spawnNemesis)
         {
             if (balanceInfo.spawnNemesis)
             {
@@ -148,8 +148,8 @@ public class WalkerSpawner : MonoBehaviour
     private float GetRandomSpawnTime(Wave wave)
     {
         string[] arr = wave.spawnTime.Split(',');
-        float random1 = float.Parse(arr[0]);
-        float random2 = float.Parse(arr[1]);
+        float random1 = float.Parse(arr[0], System.Globalization.CultureInfo.InvariantCulture);
+        float random2 = float.Parse(arr[1], System.Globalization.CultureInfo.InvariantCulture);
 
         return UnityEngine.Random.Range(random1, random2);
     }
@@ -212,12 +212,12 @@ public class WalkerSpawner : MonoBehaviour
             }
             else
             {
-                if (lastSpawnPoint != null)
+                if (lastSpawnPoint != null && listSpawnPoints.Count > 1)
                 {
                     listSpawnPoints.Remove(lastSpawnPoint);
                 }
                 GameObject spawnPoint = listSpawnPoints[UnityEngine.Random.Range(0, listSpawnPoints.Count)];
-                if (lastSpawnPoint != null)
+                if (lastSpawnPoint != null && !listSpawnPoints.Contains(lastSpawnPoint))
                 {
                     listSpawnPoints.Add(lastSpawnPoint);
                 }

@@ -39,7 +39,7 @@ public class EliteTurrel : MonoBehaviour {
 	void Update () {
         Vector3 direction = lookTarget.position - transform.position;
         if (direction.y < 0) {
-            direction = transform.InverseTransformPoint(direction);
+            direction = transform.InverseTransformDirection(direction);
             if (Mathf.Abs(direction.z) <= 7) {
                 return;
             }
@@ -88,6 +88,7 @@ public class EliteTurrel : MonoBehaviour {
         bullet.transform.SetParent(gunTipInfo.muzzleFlash);
         bullet.transform.localPosition = Vector3.zero;
         bullet.transform.localEulerAngles = Vector3.zero;
+        bullet.transform.SetParent(null);
         float sec = 0.2f;
         LeanTween.move(bullet, lookTarget, sec).setOnComplete(() => {
             Destroy(bullet);

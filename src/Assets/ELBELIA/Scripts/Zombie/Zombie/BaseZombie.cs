@@ -581,6 +581,7 @@ public abstract class BaseZombie : MonoBehaviour
 
     protected void SetAgentDestination(Vector3 des)
     {
+        isSetDestination = false;
         Invoker.invoke(() => {
             agent.destination = des;
             isSetDestination = true;
