@@ -79,7 +79,7 @@ public class MenuTests
 	{
 		using (HostRun host = Played(s => s["listFinishedMissionsIdx"] = new JArray(0, 1, 2)))
 		{
-			string output = host.Run(Map + Pin4 + "screen;key S;tap btnHire;wait 1;screen;quit");
+			string output = host.Run(Map + Pin4 + "screen;key T;key S;tap btnHire;wait 1;screen;quit");
 			string[] s = Screens(output);
 			Assert.DoesNotContain("at MissionInfoScene", output);
 			Assert.Contains("MissionName: City2", s[1]);
@@ -126,7 +126,7 @@ public class MenuTests
 		using (HostRun host = Played(s => { s["armorLevelNum"] = 1; s["armorRemainHP"] = 10; ((JArray)s["listPlayerItem"]).Add(new JObject { ["itemID"] = 9, ["amount"] = 2 }); }))
 		{
 			string[] s = Screens(host.Run(Map + "tap btnQuickPlay;wait 1;tap Damage;tap InfiniteBullet;tap btnRepair;tap btnSwitchWeapon;wait 2;screen;"
-				+ "tap btnPlus;wait 1;screen;tap btnBack;wait 1;tap btnChangeWeapon;wait 1;screen;tap btnBack;wait 1;key A;tap btnUpgrade;wait 2;screen;tap btnFight;wait 3;quit"));
+				+ "tap btnPlus;wait 1;screen;tap btnBack;wait 1;tap btnChangeWeapon;wait 1;screen;tap btnBack;wait 1;key T;key A;tap btnUpgrade;wait 2;screen;tap btnFight;wait 3;quit"));
 			Assert.Contains("Slot1/Name: P90", s[1]);
 			Assert.Contains("Slot2/Name: Glock", s[1]);
 			Assert.Contains("Armor/HP: 20/20", s[1]);
@@ -201,11 +201,12 @@ public class MenuTests
 	{
 		using (HostRun host = Played())
 		{
-			string[] s = Screens(host.Run(Map + "key A;wait 2;screen;key S;wait 2;screen;key T;key A;wait 2;key R;wait 2;quit"));
-			Assert.Contains("txtGold: 1300", s[1]);
-			Assert.Contains("txtDollar: 6000", s[1]);
-			Assert.Contains("txtGold: 0", s[2]);
-			Assert.Contains("txtDollar: 0", s[2]);
+			string[] s = Screens(host.Run(Map + "key A;key S;wait 2;screen;key T;key A;wait 2;screen;key S;wait 2;screen;key A;wait 2;key R;wait 2;quit"));
+			Assert.Contains("txtGold: 300", s[1]);
+			Assert.Contains("txtGold: 1300", s[2]);
+			Assert.Contains("txtDollar: 6000", s[2]);
+			Assert.Contains("txtGold: 0", s[3]);
+			Assert.Contains("txtDollar: 0", s[3]);
 			s = Screens(host.Run("wait 2;screen;quit"));
 			Assert.Contains("txtGold: 300", s[1]);
 			Assert.Contains("Touchable [button]", s[1]);
@@ -217,7 +218,7 @@ public class MenuTests
 	{
 		using (HostRun host = new HostRun())
 		{
-			host.Run("wait 2;key A;wait 2;quit");
+			host.Run("wait 2;key T;key A;wait 2;quit");
 			Assert.Equal(1300, Save(host).GetOrSetGold());
 			host.ChangeSave(s => s["listFinishedMissionsIdx"] = new JArray(0, 1));
 			host.Run("wait 2;quit");
@@ -234,7 +235,7 @@ public class MenuTests
 	{
 		using (HostRun host = new HostRun())
 		{
-			host.Run("wait 2;key A;wait 2;quit");
+			host.Run("wait 2;key T;key A;wait 2;quit");
 			string json = (string)JObject.Parse(host.Prefs)["strings"]["playerZCData"];
 			Assert.DoesNotContain("1300", json);
 			Assert.DoesNotContain("6000", json);

@@ -44,7 +44,7 @@ public class ShopTests
 	{
 		using (HostRun h = Profile(s => s["exp"] = 500))
 		{
-			string o = h.Run("wait 1;tap btnWeaponShop;wait 1;tap Gun M4A1;tap btnUpgrade;wait 0.5;screen;tap btnYes;wait 1;screen;" + Times("key A", 10)
+			string o = h.Run("wait 1;tap btnWeaponShop;wait 1;tap Gun M4A1;tap btnUpgrade;wait 0.5;screen;tap btnYes;wait 1;screen;" + "key T;" + Times("key A", 10)
 				+ ";tap btnBack;wait 1;tap Gun P90 VIP;tap btnEquip;tap Gun M4A1;tap btnUpgrade;wait 1;quit");
 			Assert.Contains("Insufficient gold. Do you want to charge now ?", o);
 			Assert.Contains("StoreScene/Tabs/tabGold [toggle on]", o);
@@ -61,7 +61,7 @@ public class ShopTests
 	{
 		using (HostRun h = new HostRun())
 		{
-			string o = h.Run("wait 1;key A;tap btnWeaponShop;wait 1;tap btnUpgrade;tap btnBuyAmmo;wait 1;screen;quit");
+			string o = h.Run("wait 1;key T;key A;tap btnWeaponShop;wait 1;tap btnUpgrade;tap btnBuyAmmo;wait 1;screen;quit");
 			Assert.Contains("WeaponShopScene/StarNum: x 1", o);
 			PlayerSaveDataVersion12 save = DataTests.Save(h);
 			Assert.Equal(1, Gun(save, "Glock").currentStarIdx);
@@ -75,7 +75,7 @@ public class ShopTests
 	{
 		using (HostRun h = new HostRun())
 		{
-			string o = h.Run("wait 1;key A;tap btnWeaponShop;wait 1;tap Gun M4A1;tap btnUpgrade;tap btnEquip;wait 0.5;tap Canvas/DialogLayer/DialogEquipWeapon(Clone)/Slot1/btnChange;tap btnOK;wait 1;screen;tap btnBack;wait 1;tap btnQuickPlay;wait 1;screen;quit");
+			string o = h.Run("wait 1;key T;key A;tap btnWeaponShop;wait 1;tap Gun M4A1;tap btnUpgrade;tap btnEquip;wait 0.5;tap Canvas/DialogLayer/DialogEquipWeapon(Clone)/Slot1/btnChange;tap btnOK;wait 1;screen;tap btnBack;wait 1;tap btnQuickPlay;wait 1;screen;quit");
 			Assert.Contains("Gun M4A1/RedRibbon: Equipped", o);
 			Assert.Contains("InventoryScene/Slot1/Name: M4A1", o);
 			PlayerSaveDataVersion12 save = DataTests.Save(h);
@@ -90,7 +90,7 @@ public class ShopTests
 	{
 		using (HostRun h = new HostRun())
 		{
-			string o = h.Run("wait 1;key A;tap btnStore;wait 1;tap tabBoost;tap Canvas/StoreScene/BoostContent/BoostContainer/Boost0/btnBuy;tap btnYes;wait 0.5;tap Canvas/StoreScene/BoostContent/BoostContainer/Boost0/btnBuy;tap btnYes;wait 0.5;"
+			string o = h.Run("wait 1;key T;key A;tap btnStore;wait 1;tap tabBoost;tap Canvas/StoreScene/BoostContent/BoostContainer/Boost0/btnBuy;tap btnYes;wait 0.5;tap Canvas/StoreScene/BoostContent/BoostContainer/Boost0/btnBuy;tap btnYes;wait 0.5;"
 				+ "tap tabItem;tap Canvas/StoreScene/Item/ItemContainer/Item5;tap btnYes;wait 1;screen;quit");
 			Assert.Contains("StoreScene/Item/MedKitAmount: x 5", o);
 			PlayerSaveDataVersion12 save = DataTests.Save(h);
@@ -202,7 +202,7 @@ public class ShopTests
 	{
 		using (HostRun h = new HostRun())
 		{
-			string o = h.Run("wait 1;key A;tap btnWeaponShop;wait 1;tap btnUpgrade;tap btnBack;wait 1;tap btnArchievement;wait 1;screen;tap btnClaimRed;wait 1;screen;quit");
+			string o = h.Run("wait 1;key T;key A;tap btnWeaponShop;wait 1;tap btnUpgrade;tap btnBack;wait 1;tap btnArchievement;wait 1;screen;tap btnClaimRed;wait 1;screen;quit");
 			Assert.Contains("ArchievementItem(Clone)/Title: Upgrade weapon 1 time(s)", o);
 			Assert.Contains("ArchievementItem(Clone)/Price: 10000", o);
 			Assert.Contains("ArchievementItem(Clone)/Title: Upgrade weapon 5 time(s)", o);
@@ -243,7 +243,7 @@ public class ShopTests
 	{
 		using (HostRun h = new HostRun())
 		{
-			h.Run("wait 1;key A;key A;tap btnMainBase;wait 1;tap Slot Turrel 2;wait 1;tap btnRed;tap btnYes;wait 0.5;tap Upgrade firerate Turrel_ 1;tap btnRed;tap btnYes;wait 0.5;"
+			h.Run("wait 1;key T;key A;key A;tap btnMainBase;wait 1;tap Slot Turrel 2;wait 1;tap btnRed;tap btnYes;wait 0.5;tap Upgrade firerate Turrel_ 1;tap btnRed;tap btnYes;wait 0.5;"
 				+ "tap Upgrade Basic Turrel;tap btnBlue;tap btnRed;tap btnYes;wait 1;quit");
 			string o = h.Run("wait 1;tap btnMainBase;wait 1;tap Slot Turrel 2;wait 1;screen;quit");
 			Assert.Contains("Upgrade Basic Turrel/RuyBang/Equip: Equipped", o);
@@ -253,7 +253,7 @@ public class ShopTests
 			Assert.Equal(2300 - 2 * 220, save.GetOrSetGold());
 			Assert.Equal(11000 - 10000, save.GetOrSetDollar());
 			// an owned upgrade that is not equipped shows and raises its own level; the top layer is back when the base is entered again
-			string[] s = h.Run("wait 1;" + Times("key A", 6) + ";tap btnMainBase;wait 1;tap Slot Turrel 2;wait 1;tap Upgrade firerate Turrel_ 1;screen;"
+			string[] s = h.Run("wait 1;key T;" + Times("key A", 6) + ";tap btnMainBase;wait 1;tap Slot Turrel 2;wait 1;tap Upgrade firerate Turrel_ 1;screen;"
 				+ "tap btnRed;tap btnYes;wait 1;tap btnBack;wait 1;tap btnMainBase;wait 1;screen;quit").Split("scene: ");
 			Assert.Contains("MainBaseTopLayer/StarNum: x 0", s[1]);
 			Assert.Contains("MainBaseTopLayer/btnRed/Upgrade/UpgradePrice: 30000", s[1]);

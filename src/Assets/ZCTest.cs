@@ -25,6 +25,7 @@ public class ZCTest : MonoBehaviour
             new GradientColorKey[] { new GradientColorKey(c1, 0.0f), new GradientColorKey(c2, 1.0f) },
             new GradientAlphaKey[] { new GradientAlphaKey(alpha, 0.0f), new GradientAlphaKey(alpha, 1.0f) }
         );
+        lineRenderer.colorGradient = gradient;
         lineRenderer.numPositions = lengthOfLineRenderer;
 
         teslaLen = (p2.position - p0.position).magnitude;
@@ -48,7 +49,7 @@ public class ZCTest : MonoBehaviour
         float time = Time.time;
         for (int i = 0; i < lengthOfLineRenderer; i++)
         {
-            lineRenderer.SetPosition(i, GetPoint(p0.position, middlePoint, p2.position, (float)i / lengthOfLineRenderer));
+            lineRenderer.SetPosition(i, GetPoint(p0.position, middlePoint, p2.position, (float)i / (lengthOfLineRenderer - 1)));
         }
     }
 

@@ -9,6 +9,7 @@ namespace UnityEngine
 		public Color startColor = Color.white;
 		public Color endColor = Color.white;
 		public float widthMultiplier = 1f;
+		public Gradient colorGradient = new Gradient();
 
 		public int numPositions
 		{

@@ -42,7 +42,7 @@ public class Trainer : MonoBehaviour
         EventManager.registerIfNotRegister(Constants.ZCEvent.OnBiaGetHit.ToString(), onBiaGetHit = (object _bia) =>
         {
             Bia bia = _bia as Bia;
-            if (bia.IsCivilian())
+            if (bia.IsCivilian() && !stopSpawn)
             {
                 stopSpawn = true;
                 MissionFailed("Do not shoot cillivian !!!");
@@ -65,8 +65,9 @@ public class Trainer : MonoBehaviour
                 IngameHUD.Ins.OnPlayerGetHit();
                 IngameHUD.Ins.SetTrainingLife(remainTraingLife);
 
-                if (remainTraingLife == 0)
+                if (remainTraingLife == 0 && !stopSpawn)
                 {
+                    stopSpawn = true;
                     MissionFailed();
                 }
             }
@@ -112,6 +113,7 @@ public class Trainer : MonoBehaviour
 
         if (listNubs.Count == 0)
         {
+            Invoke("Spawn", spawnSpeeds[Mathf.Min((int)(elapsedTime / 10), spawnSpeeds.Count - 1)]);
             return;
         }
 

@@ -67,6 +67,7 @@ public class Bia: MonoBehaviour
     {        
         CancelInvoke("ShowDown");
         if (isCivilian && isHited) return;
+        showingDown = true;
 
         LeanTween.move(gameObject, new Vector3(transform.position.x, downPointY, transform.position.z), 0.5f).setOnComplete(() => {
             EventManager.fire(Constants.ZCEvent.OnBiaShowedDown.ToString(), this);

@@ -43,7 +43,7 @@ public class Turrel : MonoBehaviour
 
         if (luZos.Count > 0)
         {
-            BaseZombie closestTarget = luZos.First();
+            BaseZombie closestTarget = null;
             float currentdistance = float.MaxValue;
 
             foreach (BaseZombie bz in luZos)

@@ -242,7 +242,7 @@ public class Player : MonoBehaviour {
 			gun.OnPressReload();
 		});
 		hud.SetActionOnPressChangeWeapon(delegate() {
-			if(usingWeapon.PerformShowDown()){
+			if(GetOtherWeapon() != null && usingWeapon.PerformShowDown()){
 				BaseGun newWeapon = GetOtherWeapon();
 				newWeapon.PerformShowUp();
 				usingWeapon = newWeapon;

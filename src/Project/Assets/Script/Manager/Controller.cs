@@ -69,7 +69,7 @@ public class Controller : MonoBehaviour
                     IngameHUD.Ins.ShowMissionFailed(string.Empty);
                     EventManager.fire(Constants.ZCEvent.OnMissionFailed.ToString(), null);
                 }
-                else if (!healthPointChanged) //health point dont changed because time between hits is too short
+                else if (healthPointChanged) //health point dont change when the time between hits is too short
                 {
                     if (prevHpRatio > 0.25f && player.GetHPRatio() <= 0.25f)
                     {
@@ -733,7 +733,7 @@ public class Controller : MonoBehaviour
 
     void Update()
     {
-        if (Input.GetKeyDown(KeyCode.R))
+        if (DebugEnable && Input.GetKeyDown(KeyCode.R))
         {
             PlayerSave.Ins.Reset();
         }
@@ -743,11 +743,11 @@ public class Controller : MonoBehaviour
             DebugEnable = true;
         }
 
-        if (Input.GetKeyDown(KeyCode.A))
+        if (DebugEnable && Input.GetKeyDown(KeyCode.A))
         {
             AddMoney();
         }
-        if (Input.GetKeyDown(KeyCode.S))
+        if (DebugEnable && Input.GetKeyDown(KeyCode.S))
         {
             SubMoney();
         }        

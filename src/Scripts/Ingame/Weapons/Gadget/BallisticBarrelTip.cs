@@ -83,9 +83,10 @@ public class BallisticBarrelTip : MonoBehaviour
             }
             #endregion
             currentLineRenderer.SetPositions(new Vector3[] {transform.position, length});
+            LineRenderer line = currentLineRenderer;
             LeanTween.value(currentLineRenderer.gameObject, delegate(Color color)
             {
-                currentLineRenderer.endColor = color;
+                line.endColor = color;
             }, currentLineRenderer.endColor, currentLineRenderer.startColor, 0.2f)
                 .setOnComplete((bulletToReused) =>
                 {

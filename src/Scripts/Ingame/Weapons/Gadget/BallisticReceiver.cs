@@ -76,8 +76,8 @@ public class BallisticReceiver : MonoBehaviour
 
             if (bulletInCargo > 0)
             {
-                bulletInCargo = 0;
                 EventManager.fire(Constants.ZCEvent.OnBulletToBarrel.ToString(), EventMessage.Create(transform, bulletInCargo));
+                bulletInCargo = 0;
             }
             else
             {

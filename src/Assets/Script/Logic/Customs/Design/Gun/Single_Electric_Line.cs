@@ -48,7 +48,7 @@ public class SingleElectricLine : MonoBehaviour
 
         for (int i = 0; i < resolution; i++)
         {
-            lineRenderer.SetPosition(i, GetPoint(source.position, middlePoint, destination, (float)i / (float)resolution));
+            lineRenderer.SetPosition(i, GetPoint(source.position, middlePoint, destination, (float)i / (float)(resolution - 1)));
         }
     }
 
