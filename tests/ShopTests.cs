@@ -82,6 +82,11 @@ public class ShopTests
 			Assert.Equal(1, Gun(save, "M4A1").equipSlot);
 			Assert.True(Gun(save, "M4A1").equipped);
 			Assert.False(Gun(save, "Glock").equipped);
+			// with the Glock alone in the save, a bought gun fills the empty slot 2
+			h.ChangeSave(z => z["listOwnedGun"] = JArray.Parse("[{'name':3,'equipped':true,'equipSlot':1,'currentBullet':30}]"));
+			o = h.Run("wait 1;key T;key A;tap btnWeaponShop;wait 1;tap Gun M4A1;tap btnUpgrade;tap btnEquip;wait 0.5;tap Canvas/DialogLayer/DialogEquipWeapon(Clone)/Slot2/btnChange;tap btnOK;wait 1;tap btnBack;wait 1;tap btnQuickPlay;wait 1;screen;quit");
+			Assert.DoesNotContain("Exception", o);
+			Assert.Contains("InventoryScene/Slot2/Name: M4A1", o);
 		}
 	}
 

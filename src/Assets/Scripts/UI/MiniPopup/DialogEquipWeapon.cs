@@ -84,15 +84,18 @@ public class DialogEquipWeapon : MonoBehaviour
 	public static void EquipGunLogic(){		
 		//unequip gun
 		PlayerSave.Ins.GetPlayerWeapon(initGunSlot1).equipped = false;
-		PlayerSave.Ins.GetPlayerWeapon(initGunSlot2).equipped=false;
+		if (initGunSlot2 != Constants.ZCWeapon.None)
+			PlayerSave.Ins.GetPlayerWeapon(initGunSlot2).equipped=false;
 
 		GunSave gun1 = PlayerSave.Ins.GetPlayerWeapon(gunToChangeAtSlot1);
 		GunSave gun2 = PlayerSave.Ins.GetPlayerWeapon(gunToChangeAtSlot2);
 
 		gun1.equipped = true;
 		gun1.equipSlot = 1;
-		gun2.equipped = true;
-		gun2.equipSlot = 2;
+		if (gun2 != null) {
+			gun2.equipped = true;
+			gun2.equipSlot = 2;
+		}
 
 		Controller.Ins.SchedulePlayerSave();
 	}
