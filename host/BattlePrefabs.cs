@@ -71,11 +71,11 @@ public static partial class Prefabs
 				Build.Go("GrenadeLauncher", barrel, typeof(GrenadeLauncher));
 			if (gunClass == typeof(GunTesla))
 			{
-				TeslaBarrel tesla = Build.Go("TeslaBarrel", barrel, typeof(TeslaBarrel)).GetComponent<TeslaBarrel>();
+				Tesla_Barrel tesla = Build.Go("TeslaBarrel", barrel, typeof(Tesla_Barrel)).GetComponent<Tesla_Barrel>();
 				tesla.source = barrel;
-				tesla.elecs = new SingleElectricLine[3];
+				tesla.elecs = new Single_Electric_Line[3];
 				for (int i = 0; i < 3; i++)
-					tesla.elecs[i] = Build.Go("SingleElectricLine" + (i + 1), tesla.transform, typeof(LineRenderer), typeof(SingleElectricLine)).GetComponent<SingleElectricLine>();
+					tesla.elecs[i] = Build.Go("SingleElectricLine" + (i + 1), tesla.transform, typeof(LineRenderer), typeof(Single_Electric_Line)).GetComponent<Single_Electric_Line>();
 			}
 			return g;
 		});

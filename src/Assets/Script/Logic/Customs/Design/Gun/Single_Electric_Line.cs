@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 
-public class SingleElectricLine : MonoBehaviour
+public class Single_Electric_Line : MonoBehaviour
 {
     LineRenderer lineRenderer;
     int resolution = 20;

@@ -1,9 +1,9 @@
 using UnityEngine;
 
-public class TeslaBarrel : MonoBehaviour
+public class Tesla_Barrel : MonoBehaviour
 {
     public Transform source;
-    public SingleElectricLine[] elecs;
+    public Single_Electric_Line[] elecs;
     float electricDischargeLen = 5f;
 
     // Use this for initialization
@@ -33,7 +33,7 @@ public class TeslaBarrel : MonoBehaviour
         else
             dischargePos = prop.ray.direction * electricDischargeLen + prop.ray.origin;
 
-        foreach (SingleElectricLine line in elecs)
+        foreach (Single_Electric_Line line in elecs)
         {
             line.Discharge(source, dischargePos);
         }
