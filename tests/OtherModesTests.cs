@@ -95,6 +95,12 @@ public class OtherModesTests
 			Assert.Contains("Game Over", o);
 			Assert.Contains("Skinner(Clone): none", o);
 			Assert.Contains("Wall/BasicWall(Clone): (0.0, -5.0, 10.0)", o);
+			// the player's own shotgun stops it too, with no mission played since the start
+			host.ChangeSave(save => save["listOwnedGun"] = JArray.Parse("[{'name':4,'equipped':true,'equipSlot':1,'currentBullet':500},{'name':3,'equipped':true,'equipSlot':2,'currentBullet':500}]"));
+			o = host.Run("wait 2;tap btnMainBaseDefense;wait 5;drag FPSAimInput -50 -8;hold btnFire;wait 6;release btnFire;wait 20;show Skinner(Clone);quit");
+			Assert.DoesNotContain("Exception", o);
+			Assert.DoesNotContain("Game Over", o);
+			Assert.Contains("Skinner(Clone): none", o);
 		}
 	}
 }

@@ -58,8 +58,8 @@ public class ZombieTests
 	}
 
 	// Mission 3 with the P90 VIP and a big armor: the boomer's wave ends and the Nemesis drops, runs on the ground and smashes (40 a blow); once it has
-	// dealt the damage its balance asks (100), the next shot makes it flee to NemesisFlee, and the mission goes on to its end. The camera that flew
-	// to watch the drop is back facing ahead.
+	// dealt the damage its balance asks (100), the next shot makes it flee to NemesisFlee, and the walker's wave brings no second one before the
+	// mission's end. The camera that flew to watch the drop is back facing ahead.
 	[Fact]
 	public void NemesisDropsSmashesAndFleesWhenShotAfterItsDamage()
 	{
@@ -71,14 +71,24 @@ public class ZombieTests
 				save["listFinishedMissionsIdx"] = new JArray(0, 1);
 				save["armorRemainHP"] = 9999;
 				save["listOwnedGun"] = JArray.Parse("[{'name':6,'equipped':true,'equipSlot':1,'currentBullet':500},{'name':3,'equipped':true,'equipSlot':2,'currentBullet':500}]");
-			}, "'boomer':1");
+			}, "'boomer':1", "'walker':1");
 			string burst = "hold btnFire;wait 2;release btnFire;wait 1;";
-			string[] s = host.Run(Start + "wait 14;" + string.Concat(Enumerable.Repeat(burst, 6)) + "show Main Camera;" + string.Concat(Enumerable.Repeat(burst, 6)) + "wait 20;screen;quit").Split("scene: ");
+			string[] s = host.Run(Start + "wait 14;" + string.Concat(Enumerable.Repeat(burst, 6)) + "show Main Camera;" + string.Concat(Enumerable.Repeat(burst, 16)) + "wait 20;screen;quit").Split("scene: ");
 			Assert.EndsWith("facing (0.0, 0.0, 1.0)", s[0].Split('\n').Single(l => l.Contains("Main Camera: ")));
 			Assert.Contains("MissionSuccess: Mission Success", s[1]);
-			int blows = 9999 - 30 - DataTests.Save(host).armorRemainHP;
-			Assert.Equal(0, blows % 40);
-			Assert.InRange(blows / 40, 3, 4);
+			// the boomer, and the walker if it comes that near, hit for 30; the Nemesis gave 3 or 4 blows of 40
+			int lost = 9999 - DataTests.Save(host).armorRemainHP;
+			Assert.Contains(Enumerable.Range(1, 2), hits => (lost - 30 * hits) % 40 == 0 && (lost - 30 * hits) / 40 >= 3 && (lost - 30 * hits) / 40 <= 4);
+			// a Katana's slash after the damage makes it flee as a shot does
+			Missions(host, save =>
+			{
+				save["listFinishedMissionsIdx"] = new JArray(0, 1);
+				save["armorRemainHP"] = 9999;
+				save["listOwnedGun"] = JArray.Parse("[{'name':6,'equipped':true,'equipSlot':1,'currentBullet':500},{'name':10,'equipped':true,'equipSlot':2,'currentBullet':0}]");
+			}, "'boomer':1");
+			string slashes = string.Concat(Enumerable.Repeat("hold btnFire;release btnFire;wait 1.5;", 14));
+			string o = host.Run(Start + "wait 8;" + burst + "hold btnChangeWeapon;release btnChangeWeapon;wait 3;" + slashes + "wait 20;screen;quit");
+			Assert.Contains("MissionSuccess: Mission Success", o);
 		}
 	}
 }

@@ -91,7 +91,7 @@ public class WalkerSpawner : MonoBehaviour
             return;
         }
 
-        if (balanceInfo != null && balanceInfo.spawnNemesis)
+        if (balanceInfo != null && balanceInfo.spawnNemesis && !spawnedNemesis)
         {
             if (balanceInfo.spawnNemesis)
             {

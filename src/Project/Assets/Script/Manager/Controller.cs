@@ -653,7 +653,7 @@ public class Controller : MonoBehaviour
         {
             return false;
         }
-        return zombieHit.GetCurrentHP() == 0 && WalkerSpawner.Ins.IsSpawnedNemesis() && WalkerSpawner.Ins.IsLastZombieOnMission();
+        return zombieHit.GetCurrentHP() == 0 && WalkerSpawner.Ins != null && WalkerSpawner.Ins.IsSpawnedNemesis() && WalkerSpawner.Ins.IsLastZombieOnMission();
     }
 
     public GunTechnicalProperties CreatePlayerGunProperties(GunConfigurator weaponCfg)

@@ -49,6 +49,11 @@ public abstract class BaseZombie : MonoBehaviour
         if (IsDead())
         {
             PlayDeadSound();
+            if (GetZombieType() == Constants.ZCZombie.Nemesis)
+            {
+                PerformDeadAnim(hitInfo);
+                return;
+            }
             EnableRagDoll(rids, true);
             InterpolateRidBody(RigidbodyInterpolation.Interpolate);
 

@@ -98,8 +98,8 @@ public class Boomer : BaseZombie
         SoundPlayer.Ins.playSound(Constants.ZCSound.Boomer_Die.ToString());
         if (IsDead()) return;
         SubstractHP(GetCurrentHP());
-        BoomerDead();
         EventManager.fire(Constants.ZCEvent.PlayerGetHit.ToString(), CreatePlayerGetHitInfo(30), false);
+        BoomerDead();
     }
 
     private PlayerGetHitInfo CreatePlayerGetHitInfo(float dmg)
