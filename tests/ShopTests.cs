@@ -44,7 +44,7 @@ public class ShopTests
 	{
 		using (HostRun h = Profile(s => s["exp"] = 500))
 		{
-			string o = h.Run("wait 1;tap btnWeaponShop;wait 1;tap Gun M4A1;tap btnUpgrade;wait 0.5;screen;tap btnYes;wait 1;screen;" + "key T;" + Times("key A", 10)
+			string o = h.Run("wait 1;tap btnWeaponShop;wait 1;tap Gun M4A1;tap btnUpgrade;wait 0.5;screen;tap btnYes;wait 1;screen;key T;" + Times("key A", 10)
 				+ ";tap btnBack;wait 1;tap Gun P90 VIP;tap btnEquip;tap Gun M4A1;tap btnUpgrade;wait 1;quit");
 			Assert.Contains("Insufficient gold. Do you want to charge now ?", o);
 			Assert.Contains("StoreScene/Tabs/tabGold [toggle on]", o);

@@ -66,12 +66,14 @@ public class ZombieTests
 		using (HostRun host = new HostRun())
 		{
 			host.Run("wait 1;quit");
-			Missions(host, save =>
+			// mission 3 with the P90 VIP in slot 1, the given gun (Constants.ZCWeapon) in slot 2 and a big armor
+			Action<int, string[]> mission3 = (gun2, waves) => Missions(host, save =>
 			{
 				save["listFinishedMissionsIdx"] = new JArray(0, 1);
 				save["armorRemainHP"] = 9999;
-				save["listOwnedGun"] = JArray.Parse("[{'name':6,'equipped':true,'equipSlot':1,'currentBullet':500},{'name':3,'equipped':true,'equipSlot':2,'currentBullet':500}]");
-			}, "'boomer':1", "'walker':1");
+				save["listOwnedGun"] = JArray.Parse("[{'name':6,'equipped':true,'equipSlot':1,'currentBullet':500},{'name':" + gun2 + ",'equipped':true,'equipSlot':2,'currentBullet':500}]");
+			}, waves);
+			mission3(3, new[] { "'boomer':1", "'walker':1" });
 			string burst = "hold btnFire;wait 2;release btnFire;wait 1;";
 			string[] s = host.Run(Start + "wait 14;" + string.Concat(Enumerable.Repeat(burst, 6)) + "show Main Camera;" + string.Concat(Enumerable.Repeat(burst, 16)) + "wait 20;screen;quit").Split("scene: ");
 			Assert.EndsWith("facing (0.0, 0.0, 1.0)", s[0].Split('\n').Single(l => l.Contains("Main Camera: ")));
@@ -80,12 +82,7 @@ public class ZombieTests
 			int lost = 9999 - DataTests.Save(host).armorRemainHP;
 			Assert.Contains(Enumerable.Range(1, 2), hits => (lost - 30 * hits) % 40 == 0 && (lost - 30 * hits) / 40 >= 3 && (lost - 30 * hits) / 40 <= 4);
 			// a Katana's slash after the damage makes it flee as a shot does
-			Missions(host, save =>
-			{
-				save["listFinishedMissionsIdx"] = new JArray(0, 1);
-				save["armorRemainHP"] = 9999;
-				save["listOwnedGun"] = JArray.Parse("[{'name':6,'equipped':true,'equipSlot':1,'currentBullet':500},{'name':10,'equipped':true,'equipSlot':2,'currentBullet':0}]");
-			}, "'boomer':1");
+			mission3(10, new[] { "'boomer':1" });
 			string slashes = string.Concat(Enumerable.Repeat("hold btnFire;release btnFire;wait 1.5;", 14));
 			string o = host.Run(Start + "wait 8;" + burst + "hold btnChangeWeapon;release btnChangeWeapon;wait 3;" + slashes + "wait 20;screen;quit");
 			Assert.Contains("MissionSuccess: Mission Success", o);
