@@ -256,14 +256,14 @@ public class InventoryScene : MonoBehaviour
         {
             var nextArmorCfg = Configurator.Ins.GetListArmorCfg()[PlayerSave.Ins.GetArmorLevelNum()];
             Utils.FindDeepChild(btnUpgrade.transform, "Price").GetComponent<CText>().SetText(nextArmorCfg.upgradeGold + "");
-            this.upgradeGold = (int)nextArmorCfg.upgradeGold;
+            this.upgradeGold = nextArmorCfg.upgradeGold;
             btnUpgrade.onClick.RemoveAllListeners();
             btnUpgrade.onClick.AddListener(delegate {
                 OnClickUpgradeArmor(this.upgradeGold);
             });
         }
 
-        this.repairDollar = (int)(armorCfg.repairDollar * (1 - (float)PlayerSave.Ins.GetArmorHP() / (float)armorCfg.hp));
+        this.repairDollar = (int)(armorCfg.repairDollar * (1 - (float)PlayerSave.Ins.GetArmorHP() / armorCfg.hp));
         Utils.FindDeepChild(btnRepair.transform, "PriceRepair").GetComponent<CText>().SetText(this.repairDollar + "");
         btnRepair.onClick.RemoveAllListeners();
         btnRepair.onClick.AddListener(delegate {
