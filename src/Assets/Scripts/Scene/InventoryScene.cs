@@ -93,7 +93,7 @@ public class InventoryScene : MonoBehaviour
         Boosts.Ins.SetBoostFireRate(selected.activeSelf);
     }
 
-    private void SetSlotInfo(Transform slot, Constants.ZCWeapon gun, string name, int star, int curAmmo, int maxAmmo)
+    private void SetSlotInfo(Transform slot, Constants.ZCWeapon gun, string name, int star, int clipSize, int bulletCount)
     {
         Utils.FindDeepChild(slot, "GunImage").GetComponent<Image>().sprite = ResourceLoader.Ins.Load<Sprite>("UI/WeaponInShop/" + Mapping.GetWeaponSprite(gun));
         Utils.FindDeepChild(slot, "Name").GetComponent<CText>().SetText(name);
@@ -109,7 +109,7 @@ public class InventoryScene : MonoBehaviour
             stars.GetChild(i).gameObject.SetActive(true);
         }
 
-        Utils.FindDeepChild(slot, "Ammo").GetComponent<CText>().SetText(curAmmo + "/" + maxAmmo);
+        Utils.FindDeepChild(slot, "Ammo").GetComponent<CText>().SetText(clipSize + "/" + bulletCount);
     }
 
     void OnEnable()
