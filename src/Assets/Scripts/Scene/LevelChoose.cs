@@ -12,7 +12,7 @@ public class LevelChoose : MonoBehaviour
         var rect = GetComponent<RectTransform>();
         Invoker.invokeLaterFrame(delegate
         {
-            var temp = LeanTween.moveLocalY(gameObject, 0, 1f).setLoopPingPong();
+            LeanTween.moveLocalY(gameObject, 0, 1f).setLoopPingPong();
         });
 		GetComponent<Button>().onClick.AddListener(delegate {
 			if (isZombieMassacre) {
