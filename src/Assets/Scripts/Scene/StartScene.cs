@@ -9,14 +9,14 @@ public class StartScene : MonoBehaviour {
     // Use this for initialization
     void Start()
     {
-        var startOrColor = new Color(imgStartGlow.color.r, imgStartGlow.color.g, imgStartGlow.color.b);
+        var glowColor = new Color(imgStartGlow.color.r, imgStartGlow.color.g, imgStartGlow.color.b);
 
         LeanTween.moveLocalX(imgBG.gameObject, 10f, 10f).setLoopPingPong();
 
         LeanTween.value(1, 0, 1).setLoopPingPong().setOnUpdate((float value) =>
         {
-            startOrColor.a = value;
-            imgStartGlow.color = startOrColor;
+            glowColor.a = value;
+            imgStartGlow.color = glowColor;
         });
     }
 }
