@@ -115,8 +115,8 @@ public class OpenChestScene : MonoBehaviour {
 	                continue;
 	            }
 	            if(c.mission == currentMapLevel){
-	                PlayerSave.PlayerItem i = PlayerSave.Ins.GetPlayerItem(c.GetItem());
-	                if(i == null || i.amount == 0){
+	                PlayerSave.PlayerItem playerItem = PlayerSave.Ins.GetPlayerItem(c.GetItem());
+	                if(playerItem == null || playerItem.amount == 0){
 	                      item = c.GetItem();
 	                      amount = c.amount;
 	                }
