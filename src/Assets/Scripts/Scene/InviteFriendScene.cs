@@ -15,10 +15,10 @@ public class InviteFriendScene : MonoBehaviour
 
     void OnEnable()
     {
-        List<Configurator.InviteFriendCfg> listIFCfg = Configurator.Ins.GetListShareFBCfg();
+        List<Configurator.InviteFriendCfg> listSFBCfg = Configurator.Ins.GetListShareFBCfg();
         for (int i = 0; i < targets.childCount; ++i)
         {
-            SetInviteTarget(targets.GetChild(i), listIFCfg[i]);
+            SetInviteTarget(targets.GetChild(i), listSFBCfg[i]);
         }
         SetSliderAndClaimInfoForSharing();
         HandleEnableShareButton();
