@@ -211,9 +211,9 @@ public class InviteFriendScene : MonoBehaviour
 
     }
 
-    private void SetInviteTarget(Transform transform, Configurator.InviteFriendCfg inviteFriendCfg)
+    private void SetInviteTarget(Transform target, Configurator.InviteFriendCfg inviteFriendCfg)
     {
-        Utils.FindDeepChild(transform, "FriendAmount").GetComponent<CText>().SetText(inviteFriendCfg.friendNum + "");
-        Utils.FindDeepChild(transform, "GoldReward").GetComponent<CText>().SetText(inviteFriendCfg.rewardGold.GetUnsecureValue<int>() + "");
+        Utils.FindDeepChild(target, "FriendAmount").GetComponent<CText>().SetText(inviteFriendCfg.friendNum + "");
+        Utils.FindDeepChild(target, "GoldReward").GetComponent<CText>().SetText(inviteFriendCfg.rewardGold.GetUnsecureValue<int>() + "");
     }
 }
