@@ -256,8 +256,8 @@ public class MainBaseScene : MonoBehaviour
             }
 
             int maxLength = upgradeOutPostCfg.listUpgradeInfo.Count;
-            PlayerOutPostUpgrade activeN = MainBaseHandler.GetPlayerOutPostUpgradeFrom(selectedSlot).Find(u => u.upgradeID == upgradeOutPostCfg.upgradeID);
-            int upgradeIndex = activeN.startIdx;
+            PlayerOutPostUpgrade activeUpgrade = MainBaseHandler.GetPlayerOutPostUpgradeFrom(selectedSlot).Find(u => u.upgradeID == upgradeOutPostCfg.upgradeID);
+            int upgradeIndex = activeUpgrade.startIdx;
 
             if (upgradeIndex >= maxLength) //can't be upgrade, already max
             {
