@@ -355,14 +355,14 @@ public class WeaponShopScene : MonoBehaviour
 
     GunTechnicalProperties GetGunPercent(Constants.ZCWeapon gun, int star, GunTechnicalProperties maxGunProp)
     {
-        GunTechnicalProperties gun1Prop = Configurator.Ins.GetWeaponConfig(gun).GetWeaponProperties(star);
+        GunTechnicalProperties gunProp = Configurator.Ins.GetWeaponConfig(gun).GetWeaponProperties(star);
         return new GunTechnicalProperties
         {
-            dmg       = gun1Prop.dmg  / maxGunProp.dmg,
-            acc       = 1 - gun1Prop.acc  / maxGunProp.acc,
-            fRate     = 1 - gun1Prop.fRate  / maxGunProp.fRate,
-            reCoil    = gun1Prop.reCoil  / maxGunProp.reCoil,
-            reloadTime= gun1Prop.reloadTime  / maxGunProp.reloadTime
+            dmg       = gunProp.dmg  / maxGunProp.dmg,
+            acc       = 1 - gunProp.acc  / maxGunProp.acc,
+            fRate     = 1 - gunProp.fRate  / maxGunProp.fRate,
+            reCoil    = gunProp.reCoil  / maxGunProp.reCoil,
+            reloadTime= gunProp.reloadTime  / maxGunProp.reloadTime
         };
     }
 
