@@ -105,8 +105,8 @@ public class WeaponShopScene : MonoBehaviour
 
     void OnClickPreView()
     {
-        DialogGunPreviewer o = DialogMan.Ins.CreateDialogPreviewGun();
-        o.SetGun(selectedWeapon);
+        DialogGunPreviewer dialog = DialogMan.Ins.CreateDialogPreviewGun();
+        dialog.SetGun(selectedWeapon);
     }
 
     void OnDestroy()
@@ -278,9 +278,9 @@ public class WeaponShopScene : MonoBehaviour
                 btnEquip.SetEquip();
                 btnEquip.SetAction(delegate
                 {
-                    DialogEquipWeapon o1 = DialogMan.Ins.CreateDialogEquipWeapon();
-                    o1.SetAboutToEquipGunName(this.selectedWeapon);
-                    o1.SetOkAction(delegate (Constants.ZCWeapon unEquippedGun, Constants.ZCWeapon u2, Constants.ZCWeapon u3, Constants.ZCWeapon u4) {
+                    DialogEquipWeapon dialog = DialogMan.Ins.CreateDialogEquipWeapon();
+                    dialog.SetAboutToEquipGunName(this.selectedWeapon);
+                    dialog.SetOkAction(delegate (Constants.ZCWeapon unEquippedGun, Constants.ZCWeapon u2, Constants.ZCWeapon u3, Constants.ZCWeapon u4) {
                         UpdateViewForBottomGun();
                         listGunInShop[selectedGunIdx].SetSelected(true);
                         OnClickGun(selectedWeapon);
