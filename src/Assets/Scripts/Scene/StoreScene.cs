@@ -291,10 +291,6 @@ public class StoreScene : MonoBehaviour
 		return total > 0;
 	}
 
-	void ShowDialogChooseCoupon()
-	{
-	}
-
 	void InitItems()
 	{
 		// update holding

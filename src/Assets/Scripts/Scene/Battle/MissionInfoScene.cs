@@ -99,9 +99,6 @@ public class MissionInfoScene : MonoBehaviour
         });
     }
 
-    private void OnDestroy() {
-    }
-
     internal void Init(MapDataParser.Map map)
     {
         this.map = map;
