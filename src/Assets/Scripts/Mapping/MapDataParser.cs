@@ -10,19 +10,16 @@ public class MapDataParser {
 	}
 
     public static DataConfigFile ParseDataConfigFile(string jsonString){
-		var res = UnityEngine.JsonUtility.FromJson<DataConfigFile>(jsonString);
-		return res;
+		return UnityEngine.JsonUtility.FromJson<DataConfigFile>(jsonString);
 	}
 
 	public static SpecialCase ParseSpecicalCase(string jsonString){
-		var res = UnityEngine.JsonUtility.FromJson<SpecialCase>(jsonString);
-		return res;
+		return UnityEngine.JsonUtility.FromJson<SpecialCase>(jsonString);
 	}
 
 	internal static OtherConfig ParseOtherConfig (string jsonString)
 	{
-        var res = UnityEngine.JsonUtility.FromJson<OtherConfig>(jsonString);
-		return res;
+        return UnityEngine.JsonUtility.FromJson<OtherConfig>(jsonString);
 	}
 
 
@@ -129,10 +126,9 @@ public class MapDataParser {
 		public List<ItemInChest> listChestItemConfigRedo;
 		public SpecialCase specialCase;
 		public bool IsIntegrity(){
-			var res = listChestItemconfig != null && listChestItemconfig.Count > 0
+			return listChestItemconfig != null && listChestItemconfig.Count > 0
 				&& listChestItemConfigRedo != null && listChestItemConfigRedo.Count > 0
 				&& specialCase != null;
-			return res;
 		}
 	}
 
