@@ -63,9 +63,9 @@ public class MissionHandler
 
     private PlayerSave.ArchievementSave FindPlayerArchievement(Constants.ArchievementType type)
     {
-        List<PlayerSave.ArchievementSave> listWeaponData = PlayerSave.Ins.GetListArchievement();
+        List<PlayerSave.ArchievementSave> listArchievement = PlayerSave.Ins.GetListArchievement();
 
-        foreach (PlayerSave.ArchievementSave ac in listWeaponData)
+        foreach (PlayerSave.ArchievementSave ac in listArchievement)
         {
             if (ac.type == type)
             {
@@ -161,25 +161,25 @@ public class MissionHandler
         if (initPlayerQuest) return PlayerSave.Ins.GetListQuest();
         initPlayerQuest = true;
 
-        List<QuestModel> playerQuestData1 = PlayerSave.Ins.GetListQuest();
-        List<QuestModel> QuestCfg = Configurator.Ins.GetQuestCfg();
+        List<QuestModel> playerQuestData = PlayerSave.Ins.GetListQuest();
+        List<QuestModel> questCfg = Configurator.Ins.GetQuestCfg();
         
         //Process removed quests
         List<QuestModel> removedQuest = new List<QuestModel>();
-        foreach (QuestModel playerQuest in playerQuestData1)
+        foreach (QuestModel playerQuest in playerQuestData)
         {
-            bool found = true;
+            bool missing = true;
             //Quest is exists both in playerdata and configfileQuest
-            foreach (QuestModel quest in QuestCfg)
+            foreach (QuestModel quest in questCfg)
             {
                 if (playerQuest.questType == quest.questType)
                 {
-                    found = false;
+                    missing = false;
                     break;
                 }
             }
 
-            if (found)
+            if (missing)
             {
                 removedQuest.Add(playerQuest);
             }
@@ -187,20 +187,20 @@ public class MissionHandler
 
         //Process new quests
         List<QuestModel> addedQuest = new List<QuestModel>();
-        foreach (QuestModel quest in QuestCfg)
+        foreach (QuestModel quest in questCfg)
         {
-            bool found = true;
+            bool missing = true;
             //Quest is exists both in playerdata and configfile
-            foreach (QuestModel playerQuest in playerQuestData1)
+            foreach (QuestModel playerQuest in playerQuestData)
             {
                 if (playerQuest.questType == quest.questType)
                 {
-                    found = false;
+                    missing = false;
                     break;
                 }
             }
 
-            if (found)
+            if (missing)
             {
                 addedQuest.Add(quest);
             }
@@ -208,15 +208,15 @@ public class MissionHandler
 
         foreach (QuestModel removedq in removedQuest)
         {
-            playerQuestData1.Remove(removedq);
+            playerQuestData.Remove(removedq);
         }
 
         foreach(QuestModel addedq in addedQuest)
         {
-            playerQuestData1.Add(addedq);
+            playerQuestData.Add(addedq);
         }
 
-        return playerQuestData1;
+        return playerQuestData;
     }
     
     #endregion region
