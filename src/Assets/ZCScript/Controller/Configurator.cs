@@ -163,8 +163,8 @@ public class Configurator : MonoBehaviour
         List<ProductConfig> result = new List<ProductConfig>();
         if ( productName == "cash" || productName == string.Empty )
         {
-            var listCfg0 = GetListInappCash();
-            foreach ( var cfg in listCfg0 )
+            var cashCfg = GetListInappCash();
+            foreach ( var cfg in cashCfg )
             {
                 result.Add( new ProductConfig(cfg.storeAbstractID, ProductType.Consumable, new IDs()
                 {
@@ -176,8 +176,8 @@ public class Configurator : MonoBehaviour
 
         if ( productName == "gold" || productName == string.Empty )
         {
-            var listCfg1 = GetListInappGold();
-            foreach ( var cfg in listCfg1 )
+            var goldCfg = GetListInappGold();
+            foreach ( var cfg in goldCfg )
             {
                 result.Add( new ProductConfig(cfg.storeAbstractID, ProductType.Consumable, new IDs()
                 {
