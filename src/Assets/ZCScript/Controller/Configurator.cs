@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using static IAP;
 using UnityEngine.Purchasing;
 
 public class Configurator : MonoBehaviour
