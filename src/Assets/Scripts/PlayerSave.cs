@@ -314,8 +314,7 @@ public class PlayerSave
         {
             if (_item.itemID == itemID)
             {
-                item = _item;
-                return item;
+                return _item;
             }
         }
         item.itemID = itemID;
