@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class EventManager {
     static Dictionary<string, List<Action<object>>> listEventListener = new Dictionary<string, List<Action<object>>>();
-    static Dictionary<string, Func<object, object>> eventListener = new Dictionary<string, Func<object, object>>();
+    static Dictionary<string, Func<object, object>> eventResponders = new Dictionary<string, Func<object, object>>();
     static Dictionary<string, object> eventPool = new Dictionary<string, object>();
 
     public static void fire(string eventName, object data = null,bool storeInPool = false) {
@@ -58,20 +58,20 @@ public class EventManager {
         return listEventListener.Count;
     }
     public static T Request<T>(string eventName, object data = null) {
-        if (!eventListener.ContainsKey(eventName)) {
+        if (!eventResponders.ContainsKey(eventName)) {
             Debug.LogWarning("Request " + eventName + " does not have responder");
             return default(T);
         }
-        return (T)eventListener[eventName](data);
+        return (T)eventResponders[eventName](data);
     }
     public static void RegisterResponse(string eventName, Func<object, object> responsFunc) {
-        if (eventListener.ContainsKey(eventName)) {
+        if (eventResponders.ContainsKey(eventName)) {
             Debug.LogError("Request " + eventName + " already have responders");
             return;
         }
-        eventListener.Add(eventName, responsFunc);
+        eventResponders.Add(eventName, responsFunc);
     }
     public static void RemoveResponse(string eventName) {
-        eventListener.Remove(eventName);
+        eventResponders.Remove(eventName);
     }
 }
