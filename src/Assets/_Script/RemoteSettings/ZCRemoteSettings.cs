@@ -32,11 +32,11 @@ public class ZCRemoteSettings : MonoBehaviour
 
     void HandleRemoteUpdate()
     {
-        var remotePathstr = RemoteSettings.GetString("missionConfigFile");
-        var remoteOtherDatastr = RemoteSettings.GetString("otherConfigFile");
+        var remoteMissionConfigStr = RemoteSettings.GetString("missionConfigFile");
+        var remoteOtherConfigStr = RemoteSettings.GetString("otherConfigFile");
 
-        missionConfigFile = ParseDataConfigFile(remotePathstr);
-        otherConfigFile = ParseDataConfigFile(remoteOtherDatastr);
+        missionConfigFile = ParseDataConfigFile(remoteMissionConfigStr);
+        otherConfigFile = ParseDataConfigFile(remoteOtherConfigStr);
 
         // if true, download from Json available in server. else, obtain cached json from devices
         var missionJsonVersion = PlayerSave.Ins.GetInt(Constants.KEY_MISSON_CONFIG_FILE_VERSION, 0); 
