@@ -172,8 +172,7 @@ public class Creeper : BaseZombie
 
     public override Constants.ZCZombie GetZombieType()
     {
-        Constants.ZCZombie type = Constants.ZCZombie.Creeper;
-        return type;
+        return Constants.ZCZombie.Creeper;
     }
 
     protected override void PerformDeadAnim(HitInfo hitInfo)

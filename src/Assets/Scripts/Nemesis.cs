@@ -36,7 +36,7 @@ public class Nemesis : BaseZombie
 
     public void EnableAllCollider(bool enable)
     {
-        GameObject boss = (Utils.FindDeepChild(transform, "Boss") as Transform).gameObject;
+        GameObject boss = Utils.FindDeepChild(transform, "Boss").gameObject;
         Collider[] cldList = boss.GetComponentsInChildren<Collider>();
         foreach(Collider cd in cldList)
         {
@@ -54,7 +54,7 @@ public class Nemesis : BaseZombie
 
     private void ActiveBlobShadow(bool active)
     {
-        (Utils.FindDeepChild(transform, "BlobShadow") as Transform).gameObject.SetActive(active);
+        Utils.FindDeepChild(transform, "BlobShadow").gameObject.SetActive(active);
     }
 
     private void OnDestroy()
@@ -330,8 +330,7 @@ public class Nemesis : BaseZombie
 
     public override Constants.ZCZombie GetZombieType()
     {
-        Constants.ZCZombie type = Constants.ZCZombie.Nemesis;
-        return type;
+        return Constants.ZCZombie.Nemesis;
     }
 
     protected override void PerformDeadAnim(HitInfo hitInfo)

@@ -293,7 +293,7 @@ public class ZombieLander : Zombies
 
         aHeadPrefab = Resources.Load(headPath) as GameObject;
         
-        GameObject aClone = Instantiate(aHeadPrefab) as GameObject;
+        GameObject aClone = Instantiate(aHeadPrefab);
         Vector3 preLocalPos = aClone.transform.localPosition;
         Vector3 preLocalRot = aClone.transform.localRotation.eulerAngles;
         aClone.transform.SetParent(neck);

@@ -61,8 +61,7 @@ public class WalkerSpawner : MonoBehaviour
 
     private void OnBalanceInfo(object obj)
     {
-        var info = obj as BalanceFactor.BalanceInfo;
-        balanceInfo = info;
+        balanceInfo = obj as BalanceFactor.BalanceInfo;
 
         if (balanceInfo.spawnNemesis)
         {
