@@ -86,8 +86,8 @@ public class Nemesis : BaseZombie
         }
 
         object data = hitInfoReal.tagData[HitInfo.hitZombie];
-        BaseZombie bss = (data as BaseZombie);
-        if(bss == null || bss != this)
+        BaseZombie hitZombie = (data as BaseZombie);
+        if(hitZombie == null || hitZombie != this)
         {
             return;
         }
@@ -133,18 +133,18 @@ public class Nemesis : BaseZombie
 
     private void Flee()
     {
-        GameObject[] gbList = GameObject.FindGameObjectsWithTag(Constants.Tag_MarkPoint);
-        List<GameObject> flmpList = new List<GameObject>();
-        foreach (GameObject master in gbList)
+        GameObject[] markPoints = GameObject.FindGameObjectsWithTag(Constants.Tag_MarkPoint);
+        List<GameObject> fleePoints = new List<GameObject>();
+        foreach (GameObject markPoint in markPoints)
         {
-            if(master.name.Contains(Constants.Tag_MarkPoint_NemesisFlee))
+            if(markPoint.name.Contains(Constants.Tag_MarkPoint_NemesisFlee))
             {
-               flmpList.Add(master);
+               fleePoints.Add(markPoint);
             }
         }
 
         base.agent.enabled = true;
-        agent.destination = flmpList[0].transform.position;
+        agent.destination = fleePoints[0].transform.position;
         agent.stoppingDistance = 2f;
         ChangeAnimToRun();
     }
@@ -308,9 +308,9 @@ public class Nemesis : BaseZombie
     private void PlayDustFx()
     {
         GameObject effect = Instantiate(ResourceLoader.Ins.Load<Object>("Fx/GrenadeExplo")) as GameObject;
-        Vector3 petPos = transform.position;
-        petPos.y = 0f;
-        effect.transform.position = petPos;
+        Vector3 dustPos = transform.position;
+        dustPos.y = 0f;
+        effect.transform.position = dustPos;
     }
 
     private void ChangeAnimToLanding()
