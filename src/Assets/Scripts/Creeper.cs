@@ -26,8 +26,8 @@ public class Creeper : BaseZombie
             {
                 return;
             }
-            HitInfo hi = data as HitInfo;
-            RaycastHit rayCastHit = hi.rayCastInfo;
+            HitInfo hitInfo = data as HitInfo;
+            RaycastHit rayCastHit = hitInfo.rayCastInfo;
             Collider hitCollider = rayCastHit.collider;
             if (!colids.Contains(hitCollider))
             {
@@ -35,26 +35,26 @@ public class Creeper : BaseZombie
             }
             Constants.HitLimp hitLimp = GetHitLimp(hitCollider);
             float mult = Configurator.Ins.GetDmgMultBaseOnLimp(hitLimp, this);
-            float subHP = mult * hi.damage;
+            float subHP = mult * hitInfo.damage;
             SubstractHP(subHP);
-            if(!Controller.Ins.CanPerformSlowMo(this, hi))
+            if(!Controller.Ins.CanPerformSlowMo(this, hitInfo))
             {
                 Controller.Ins.DrawZombieHitBlood(rayCastHit.point);
             }
             if (IsDead())
             {
-                if (Controller.Ins.CanPerformSlowMo(this, hi))
+                if (Controller.Ins.CanPerformSlowMo(this, hitInfo))
                 {
-                    Controller.Ins.PerformSlowMo(this, hi, () => 
+                    Controller.Ins.PerformSlowMo(this, hitInfo, () => 
                     {
                         Controller.Ins.DrawZombieHitBlood(rayCastHit.point);
-                        FinishDead(hi);
+                        FinishDead(hitInfo);
                         return;
                     });
                 }
                 else
                 {
-                    FinishDead(hi);
+                    FinishDead(hitInfo);
                 }
             }
             else
@@ -69,11 +69,11 @@ public class Creeper : BaseZombie
             }
         });
     }
-    private void FinishDead(HitInfo hi)
+    private void FinishDead(HitInfo hitInfo)
     {
         OnDead();
         CancelInvoke("PerformAnimMove");
-        bool success = ApplyHitForceToBody(hi, rids, () => 
+        bool success = ApplyHitForceToBody(hitInfo, rids, () => 
         {
             EnableRagDoll(rids, true);
             return;
@@ -146,10 +146,10 @@ public class Creeper : BaseZombie
 
         public void OnHit()
     {
-        PlayerGetHitInfo a = new PlayerGetHitInfo();
-        a.zombie = Constants.ZCZombie.Creeper;
-        a.dmg = 15;
-        EventManager.fire(Constants.ZCEvent.PlayerGetHit.ToString(), a);
+        PlayerGetHitInfo info = new PlayerGetHitInfo();
+        info.zombie = Constants.ZCZombie.Creeper;
+        info.dmg = 15;
+        EventManager.fire(Constants.ZCEvent.PlayerGetHit.ToString(), info);
     }
 
     void Update()
