@@ -147,10 +147,10 @@ public class WalkerSpawner : MonoBehaviour
     private float GetRandomSpawnTime(Wave wave)
     {
         string[] arr = wave.spawnTime.Split(',');
-        float random1 = float.Parse(arr[0], System.Globalization.CultureInfo.InvariantCulture);
-        float random2 = float.Parse(arr[1], System.Globalization.CultureInfo.InvariantCulture);
+        float minSec = float.Parse(arr[0], System.Globalization.CultureInfo.InvariantCulture);
+        float maxSec = float.Parse(arr[1], System.Globalization.CultureInfo.InvariantCulture);
 
-        return UnityEngine.Random.Range(random1, random2);
+        return UnityEngine.Random.Range(minSec, maxSec);
     }
 
     private ZCZombie GetSpawnZombie(List<SpawnElement> listSpawnElement, out bool endWave)
@@ -203,10 +203,10 @@ public class WalkerSpawner : MonoBehaviour
                 var numOfBatInSwarm = Configurator.Ins.GetNumOfSpawnBat();
                 for (int i = 0; i < numOfBatInSwarm; i++)
                 {
-                    var rndScale = UnityEngine.Random.Range(0.8f, 1.2f);
-                    var wal = (Instantiate(prefab) as GameObject).GetComponent<Bat>();
-                    Controller.Ins.SetZombieInfo(wal, zAboutToSpawn);
-                    wal.StartToFly(rndScale);
+                    var flyDelay = UnityEngine.Random.Range(0.8f, 1.2f);
+                    var bat = (Instantiate(prefab) as GameObject).GetComponent<Bat>();
+                    Controller.Ins.SetZombieInfo(bat, zAboutToSpawn);
+                    bat.StartToFly(flyDelay);
                 }
             }
             else
@@ -221,21 +221,21 @@ public class WalkerSpawner : MonoBehaviour
                     listSpawnPoints.Add(lastSpawnPoint);
                 }
                 lastSpawnPoint = spawnPoint;
-                var wal = (Instantiate(ResourceLoader.Ins.GetMiscResource(resName.ToString())) as GameObject).GetComponent<BaseZombie>();
-                Controller.Ins.SetZombieInfo(wal, zAboutToSpawn);
-                wal.transform.position = spawnPoint.transform.position;
+                var zombie = (Instantiate(ResourceLoader.Ins.GetMiscResource(resName.ToString())) as GameObject).GetComponent<BaseZombie>();
+                Controller.Ins.SetZombieInfo(zombie, zAboutToSpawn);
+                zombie.transform.position = spawnPoint.transform.position;
                
                  if (zAboutToSpawn == ZCZombie.Creeper)
                 {
                     var pos = new Vector3(spawnPoint.transform.position.x, 0, spawnPoint.transform.position.z);
                     pos.y = spawnPoint.transform.position.y + 5f;
-                    wal.transform.position = pos;
+                    zombie.transform.position = pos;
                 } 
-                var nav = wal.GetComponent<UnityEngine.AI.NavMeshAgent>();
+                var nav = zombie.GetComponent<UnityEngine.AI.NavMeshAgent>();
                 Invoker.invokeLaterFrame(() =>
                 {
                     nav.enabled = true;
-                    wal.SetTargetAndMove(walkerDestination.transform, targetPlayer.transform);
+                    zombie.SetTargetAndMove(walkerDestination.transform, targetPlayer.transform);
 
                     //only zombie's voice here
                     if (zAboutToSpawn == ZCZombie.Boomer)
