@@ -111,11 +111,9 @@ public class Bat : BaseZombie
     private void ContinuesFly(object data)
     {
         if (IsDead()) return;
-        float[] ar = (float[])data;
-        float fS = ar[0];
-        float rS = ar[1];
-        flySpeed = fS;
-        rotationSpeed = rS;
+        float[] speeds = (float[])data;
+        flySpeed = speeds[0];
+        rotationSpeed = speeds[1];
     }
 
     Vector3 CalculateStraightPosition(out bool endOfPath)
