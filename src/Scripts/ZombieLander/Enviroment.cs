@@ -54,22 +54,22 @@ public class Enviroment : MonoBehaviour {
         return 3.5f;
     }
 
-    internal PassingData.ZombieCommunicate CanZombieAtkInterfereObject(PassingData.ZombieCommunicate canAtkObj)
+    internal PassingData.ZombieCommunicate CanZombieAtkInterfereObject(PassingData.ZombieCommunicate asking)
     {
         PassingData.ZombieCommunicate pass = new PassingData.ZombieCommunicate();
         pass.failedreason = Constants.Reason.ObjectOutOfHP;
 
-        if (canAtkObj.out_objTrans == null)
+        if (asking.out_objTrans == null)
         {
             pass.canAtkObj = false;
             return pass;
         }
 
-        if (canAtkObj.out_objID == Constants.ZombieTargetID.Wall)
+        if (asking.out_objID == Constants.ZombieTargetID.Wall)
         {
             pass.canAtkObj = true;
         }
-        else if (canAtkObj.out_objID == Constants.ZombieTargetID.Player)
+        else if (asking.out_objID == Constants.ZombieTargetID.Player)
         {
             pass.canAtkObj = true;
         }

@@ -111,14 +111,14 @@ public class ZombieLander : Zombies
         currentIntension = Intension.Moving;
         moveToTarget = target;
 
-        List<Vector3> hasInterPoints = env.AskForInterPoints(target, transform.position);
-        if (hasInterPoints == null)
+        List<Vector3> interPoints = env.AskForInterPoints(target, transform.position);
+        if (interPoints == null)
         {
             footMotor.MoveTo(target.position);
         }
         else
         {
-            footMotor.FollowPoints(hasInterPoints);
+            footMotor.FollowPoints(interPoints);
         }
         
         animator.SetTrigger("Move");
