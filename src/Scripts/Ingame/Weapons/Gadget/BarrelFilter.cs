@@ -67,7 +67,7 @@ public class BarrelFilter : MonoBehaviour
             return;
         }
 
-        float accCooldown = Mathf.Lerp(minAccCoolDown, maxAccCoolDown, (float)coolDown.GetValue() / coolDown.GetMaxValue());
+        float accCooldown = Mathf.Lerp(minAccCoolDown, maxAccCoolDown, coolDown.GetValue() / coolDown.GetMaxValue());
         coolDown.Cool(accCooldown * Time.deltaTime);
     }
 
@@ -87,7 +87,7 @@ public class BarrelFilter : MonoBehaviour
      */
     private Ray GetAimRay(bool heat)
     {
-        float accVal = (float)coolDown.GetValue();
+        float accVal = coolDown.GetValue();
         if (heat)
         {
             coolDown.Heat(accPerShot);
@@ -107,6 +107,6 @@ public class BarrelFilter : MonoBehaviour
         {
             return 0;
         }
-        return (float) coolDown.GetValue();
+        return coolDown.GetValue();
     }
 }

@@ -417,7 +417,7 @@ public class IngameHUD : MonoBehaviour {
 		Player player = Controller.Ins.GetPlayer ();
 		if (player != null) {
 			hpSlider.value = player.GetCurHP () / player.GetMaxHP ();
-			armorSlider.value = (float)player.GetCurArmor () / (float)player.GetMaxArmor ();
+			armorSlider.value = (float)player.GetCurArmor () / player.GetMaxArmor ();
 		}
 	}
 

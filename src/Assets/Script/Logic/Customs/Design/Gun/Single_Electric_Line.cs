@@ -48,7 +48,7 @@ public class Single_Electric_Line : MonoBehaviour
 
         for (int i = 0; i < resolution; i++)
         {
-            lineRenderer.SetPosition(i, GetPoint(source.position, middlePoint, destination, (float)i / (float)(resolution - 1)));
+            lineRenderer.SetPosition(i, GetPoint(source.position, middlePoint, destination, (float)i / (resolution - 1)));
         }
     }
 
