@@ -13,10 +13,6 @@ public class GunAK47 : BaseGun
 
 	GunState gunState = GunState.PutDown;
 
-	public GunAK47 ()
-	{
-	}
-
 	public override void PullTrigger ()
 	{
 		if (gunState == GunState.IdleOrShoot) {
