@@ -218,11 +218,11 @@ public class Player : MonoBehaviour {
 	{				
 		hud.ShowOutOfAmmo(false);
 		hud.EnableGrenadeButton(false);
-		hud.EnableAnimButton(false);
+		hud.EnableAimButton(false);
 		hud.SetActionWhenTouchAim(null);
 		hud.SetActionWhenGrenadeLaunched (null);
 		if (gun.GetType () == typeof(GunAK47VIP)) {
-			hud.EnableAnimButton(true);
+			hud.EnableAimButton(true);
 			hud.SetActionWhenTouchAim(OnTouchAim);
 		} 
 		if (gun.GetType () == typeof(GunM4A1VIP)) {

@@ -189,7 +189,7 @@ public class IngameHUD : MonoBehaviour {
 		this.actionWhenTouchAim = action;
 	}
 
-	internal void EnableAnimButton(bool enable){
+	internal void EnableAimButton(bool enable){
 		this.btnAim.gameObject.SetActive (enable);
 	}
 
