@@ -80,8 +80,8 @@ public class Player : MonoBehaviour {
 			GunKSG gunKSG = GameObject.Instantiate<GameObject>(ResourceLoader.Ins.GetMiscResource(Constants.ZCResName.KSG_WithHand.ToString()) as GameObject).GetComponent<GunKSG>();
 			createdWeapon = gunKSG;
         } else if(weapon == Constants.ZCWeapon.M4A1){   
-            GunM4A1 gunM4A1VIP = GameObject.Instantiate<GameObject>(ResourceLoader.Ins.GetMiscResource(Constants.ZCResName.M4A1_WithHand.ToString()) as GameObject).GetComponent<GunM4A1>();
-			createdWeapon = gunM4A1VIP;
+            GunM4A1 gunM4A1 = GameObject.Instantiate<GameObject>(ResourceLoader.Ins.GetMiscResource(Constants.ZCResName.M4A1_WithHand.ToString()) as GameObject).GetComponent<GunM4A1>();
+			createdWeapon = gunM4A1;
         }else if(weapon == Constants.ZCWeapon.M4A1VIP){   
 			GunM4A1VIP gunM4A1VIP = GameObject.Instantiate<GameObject>(ResourceLoader.Ins.GetMiscResource(Constants.ZCResName.M4A1VIP_WithHand.ToString()) as GameObject).GetComponent<GunM4A1VIP>();
 			createdWeapon = gunM4A1VIP;
