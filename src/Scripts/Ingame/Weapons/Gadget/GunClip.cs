@@ -34,7 +34,7 @@ public class GunClip : MonoBehaviour
         {
             return;
         }
-        EventManager.fire(Constants.ZCEvent.ClipNeedToReload.ToString(), EventMessage.Create(transform, GetRemainBulletInClip()));
+        EventManager.fire(Constants.ZCEvent.ClipNeedToReload.ToString(), EventMessage.Create(transform, GetMissingBulletInClip()));
     }
 
     private void OnGunInitialize(object obj)
@@ -61,7 +61,7 @@ public class GunClip : MonoBehaviour
         }
         else
         {
-            EventManager.fire(Constants.ZCEvent.ClipNeedToReload.ToString(), EventMessage.Create(transform, GetRemainBulletInClip()));
+            EventManager.fire(Constants.ZCEvent.ClipNeedToReload.ToString(), EventMessage.Create(transform, GetMissingBulletInClip()));
         }
     }
 
@@ -79,7 +79,7 @@ public class GunClip : MonoBehaviour
         EventManager.removeListener(Constants.ZCEvent.GunClipReloaded.ToString(), OnGunClipReloaded);
     }
 
-    private int GetRemainBulletInClip()
+    private int GetMissingBulletInClip()
     {
         return clipSize - currentBulletInClip;
     }
