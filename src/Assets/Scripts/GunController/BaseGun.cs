@@ -153,8 +153,8 @@ public abstract class BaseGun : MonoBehaviour
 
     public void TurnOffFxWhileSlowMo()
     {                 
-        BallisticBarrelTip barrel = GetComponentInChildren<BallisticBarrelTip>();
-        if (barrel != null) barrel.RenderBullet(false);
+        BallisticBarrelTip barrelTip = GetComponentInChildren<BallisticBarrelTip>();
+        if (barrelTip != null) barrelTip.RenderBullet(false);
         LaserRay laser = GetComponentInChildren<LaserRay>();
         if (laser != null) laser.TurnLaser(false);
     }

@@ -71,7 +71,7 @@ public class BallisticBarrelTip : MonoBehaviour
         if (renderBallisticBullet)
         {
             Ray ray = (Ray) (obj as EventMessage).data;
-            Vector3 length = ray.origin + ray.direction * 5;
+            Vector3 bulletEnd = ray.origin + ray.direction * 5;
 
             currentLineRenderer = Pool.getGameObject(resBullet).GetComponent<LineRenderer>();
             #region Set original color
@@ -82,7 +82,7 @@ public class BallisticBarrelTip : MonoBehaviour
                     currentLineRenderer.endColor.a);
             }
             #endregion
-            currentLineRenderer.SetPositions(new Vector3[] {transform.position, length});
+            currentLineRenderer.SetPositions(new Vector3[] {transform.position, bulletEnd});
             LineRenderer line = currentLineRenderer;
             LeanTween.value(currentLineRenderer.gameObject, delegate(Color color)
             {
