@@ -92,12 +92,12 @@ public class BarrelFilter : MonoBehaviour
         {
             coolDown.Heat(accPerShot);
         }   
-        float moves1 = accVal / canvasW * perpectiveCam.pixelWidth;
-        float moves2 = accVal / canvasH * perpectiveCam.pixelHeight;
-        float heightModifier = moves1 * 0.5f;
-        float widthModifier = moves2 * 0.5f;
-        Vector3 target = new Vector3(UnityEngine.Random.Range(-heightModifier, heightModifier) + perpectiveCam.pixelWidth * 0.5f,
-            UnityEngine.Random.Range(-widthModifier, widthModifier) + perpectiveCam.pixelHeight * 0.5f, 0);
+        float spreadX = accVal / canvasW * perpectiveCam.pixelWidth;
+        float spreadY = accVal / canvasH * perpectiveCam.pixelHeight;
+        float halfSpreadX = spreadX * 0.5f;
+        float halfSpreadY = spreadY * 0.5f;
+        Vector3 target = new Vector3(UnityEngine.Random.Range(-halfSpreadX, halfSpreadX) + perpectiveCam.pixelWidth * 0.5f,
+            UnityEngine.Random.Range(-halfSpreadY, halfSpreadY) + perpectiveCam.pixelHeight * 0.5f, 0);
         return perpectiveCam.ScreenPointToRay(target);
     }
 
