@@ -72,15 +72,15 @@ public class Single_Electric_Line : MonoBehaviour
 
     void ChangeMiddlePoint(float changeTime)
     {
-        float randLengthRatio = UnityEngine.Random.Range(0.1f, length - 0.1f);
+        float randLen = UnityEngine.Random.Range(0.1f, length - 0.1f);
 
-        Vector3 beginPosition = source.position + mainDir * randLengthRatio;
-        float endMargin = UnityEngine.Random.Range(0.5f, 1f);
+        Vector3 beginPosition = source.position + mainDir * randLen;
+        float maxArcMagnitude = UnityEngine.Random.Range(0.5f, 1f);
 
         Vector3 randDir = GetRandomDirection();
-        LeanTween.value(gameObject, 0.1f, endMargin, changeTime).setOnUpdate((float margin) =>
+        LeanTween.value(gameObject, 0.1f, maxArcMagnitude, changeTime).setOnUpdate((float arcValue) =>
         {
-            middlePoint = beginPosition + randDir * margin;
+            middlePoint = beginPosition + randDir * arcValue;
         });
     }
 
