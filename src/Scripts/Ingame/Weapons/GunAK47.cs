@@ -88,17 +88,17 @@ public class GunAK47 : BaseGun
 		
 		SoundPlayer.Ins.playSound (Constants.ZCSound.AK47_Fire.ToString (), false, false);
 
-		GunProperties gunProp = (GunProperties)(obj as EventMessage).data;
-        HitInfo hitInfo = GameUtils.CreateHitInfoFrom(gunProp);
+		GunProperties prop = (GunProperties)(obj as EventMessage).data;
+        HitInfo hitInfo = GameUtils.CreateHitInfoFrom(prop);
 		EventManager.fire (Constants.ZCEvent.GunHit2.ToString (), hitInfo);
 
 		if (hitInfo.tagData == null || (hitInfo.tagData.ContainsKey(HitInfo.hitZombie) == false)) {
-			EventManager.fire (Constants.ZCEvent.BulletHitWall.ToString (), EventMessage.Create(this.transform, gunProp));
+			EventManager.fire (Constants.ZCEvent.BulletHitWall.ToString (), EventMessage.Create(this.transform, prop));
 		}				
 	
 		NotifyUpdateAmmo ();
 		NotifyUpdateGunFireFx ();
-		Controller.Ins.GetPlayer().Recoil(gunProp.recoil);
+		Controller.Ins.GetPlayer().Recoil(prop.recoil);
 	}
 
 	void OnClipNeedToReload (object obj)
