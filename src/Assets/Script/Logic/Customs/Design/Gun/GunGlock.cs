@@ -9,7 +9,7 @@ public class GunGlock : BaseGun
     private BulletTracer bulletTracer;
     private int collideLayer;
     private int layerDynamicObj;
-    GunSave glock;
+    GunSave gunSave;
 
     public override void PullTrigger()
     {
@@ -55,7 +55,7 @@ public class GunGlock : BaseGun
         bulletTracer = GetComponentInChildren<BulletTracer>();
         bulletTracer.Init(~LayerMask.GetMask("player"));
 
-        glock = PlayerSave.Ins.GetPlayerWeapon(GetWeaponName());
+        gunSave = PlayerSave.Ins.GetPlayerWeapon(GetWeaponName());
 
         EventManager.registerIfNotRegister(Constants.ZCEvent.ClipNeedToReload.ToString(), OnClipNeedToReload);
         EventManager.registerIfNotRegister(Constants.ZCEvent.OnBulletThroughTracer.ToString(), OnBulletThroughTracer);

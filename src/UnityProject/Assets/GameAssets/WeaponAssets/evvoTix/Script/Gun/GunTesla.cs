@@ -14,7 +14,7 @@ public class GunTesla : BaseGun
     private GunState gunState = GunState.PutDown;
 
     private BulletTracer bulletTracer;
-    private GunSave tesla;
+    private GunSave gunSave;
 
     private List<Constants.ZCSound> listFireSounds = new List<Constants.ZCSound>()
     {
@@ -42,7 +42,7 @@ public class GunTesla : BaseGun
         bulletTracer = GetComponentInChildren<BulletTracer>();
         bulletTracer.Init(~LayerMask.GetMask(new string[] { "player" }));
 
-        tesla = PlayerSave.Ins.GetPlayerWeapon(Constants.ZCWeapon.Tesla);
+        gunSave = PlayerSave.Ins.GetPlayerWeapon(Constants.ZCWeapon.Tesla);
 
         EventManager.registerIfNotRegister(Constants.ZCEvent.ClipNeedToReload.ToString(), OnClipNeedToReload);
         EventManager.registerIfNotRegister(Constants.ZCEvent.OnBulletThroughTracer.ToString(), OnBulletThroughTracer);
