@@ -135,9 +135,9 @@ public class Katana : BaseGun{
 		Ray r = new Ray (Camera.main.transform.position, Camera.main.transform.forward);
 		Physics.Raycast (r, out hit, katanaReach, ~LayerMask.GetMask("player"));
 		if (hit.collider != null) {
-			var tag = Utils.FindSpecialParentTag (hit.collider.gameObject, Constants.Tag_Zombie);
-			if (tag != null) {
-				zombieGetHit = tag.GetComponent<BaseZombie> ();
+			var zombieParent = Utils.FindSpecialParentTag (hit.collider.gameObject, Constants.Tag_Zombie);
+			if (zombieParent != null) {
+				zombieGetHit = zombieParent.GetComponent<BaseZombie> ();
 				if (zombieGetHit.IsDead ()) {
 					return;
 				}
