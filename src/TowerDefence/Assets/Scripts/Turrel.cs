@@ -34,19 +34,19 @@ public class Turrel : MonoBehaviour
 
     private BaseZombie FindEnemyTarget()
     {
-        List<BaseZombie> luZos = EventManager.Request<List<BaseZombie>>(Constants.ZCEvent.Request_GetAllZombieInMap.ToString());
+        List<BaseZombie> zombies = EventManager.Request<List<BaseZombie>>(Constants.ZCEvent.Request_GetAllZombieInMap.ToString());
 
-        if (luZos == null)
+        if (zombies == null)
         {
             return null;
         }
 
-        if (luZos.Count > 0)
+        if (zombies.Count > 0)
         {
             BaseZombie closestTarget = null;
             float currentdistance = float.MaxValue;
 
-            foreach (BaseZombie bz in luZos)
+            foreach (BaseZombie bz in zombies)
             {
                 if (bz.IsDead())
                 {
