@@ -9,8 +9,8 @@ public class Coordinator : MonoBehaviour {
         List<Vector3> result = new List<Vector3>();
         foreach (Transform p in group) {
             Vector3 groupP = p.position - group.position;
-            Vector3 groupForward = Vector3.Cross(group.forward, groupP);
-            float angle = Vector3.Angle(group.forward, groupP) * (groupForward.y > 0 ? 1 : -1);
+            Vector3 cross = Vector3.Cross(group.forward, groupP);
+            float angle = Vector3.Angle(group.forward, groupP) * (cross.y > 0 ? 1 : -1);
             Vector3 dir = Quaternion.AngleAxis(angle, Vector3.up) *transform.forward*(maxSpread > 0 ? groupP.magnitude/maxSpread : 0)*speadAmount;
             Vector3 vt = dir + transform.position;
             result.Add(vt);
