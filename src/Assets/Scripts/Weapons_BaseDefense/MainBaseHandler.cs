@@ -72,8 +72,8 @@ public class MainBaseHandler : MonoBehaviour
 
         //Load spawn config
         spawnReader = GetComponentInChildren<SpawnTimeLineReader>();
-		var t = ModelSpawnTimeline.CreateSample ();
-		spawnReader.Init (t, OnSpawnZombie);
+		var timeline = ModelSpawnTimeline.CreateSample ();
+		spawnReader.Init (timeline, OnSpawnZombie);
 	    Invoker.invokeLaterFrame(() =>
 	    {
 	        spawnReader.Play();
@@ -178,8 +178,8 @@ public class MainBaseHandler : MonoBehaviour
 	public static List<SlotLocationInfo> GetMainBaseSlotInfo(Transform models){
 		var res = new List<SlotLocationInfo> ();
 
-        var list_MainOutPost = Configurator.Ins.GetPlayerMainOutPost();
-		foreach (var slot in list_MainOutPost.GetListSlots()) {
+        var mainOutPost = Configurator.Ins.GetPlayerMainOutPost();
+		foreach (var slot in mainOutPost.GetListSlots()) {
 			var slotLocation = Utils.FindDeepChild (models, slot.slotName);
 			var camPos = Utils.FindDeepChild (slotLocation, "CamPos");
 			var camLook = Utils.FindDeepChild (slotLocation, "CamLook");
