@@ -642,8 +642,8 @@ public class Controller : MonoBehaviour
         fxBlood.transform.position = position;
         Invoker.invoke(delegate (object gameObj)
         {
-            GameObject zombieObj = gameObj as GameObject;
-            Pool.putBackInPool(ResourceLoader.Ins.GetMiscResource(Constants.ZCResName.Fx_BulletHitBlood.ToString()), zombieObj);
+            GameObject fxObj = gameObj as GameObject;
+            Pool.putBackInPool(ResourceLoader.Ins.GetMiscResource(Constants.ZCResName.Fx_BulletHitBlood.ToString()), fxObj);
         }, 1f, fxBlood);
     }
 
