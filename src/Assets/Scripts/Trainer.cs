@@ -117,16 +117,16 @@ public class Trainer : MonoBehaviour
             return;
         }
 
-        int rand = UnityEngine.Random.Range(1, 5);
-        int rand2 = Random.Range(0, listNubs.Count);
+        int biaNo = UnityEngine.Random.Range(1, 5);
+        int nubIndex = Random.Range(0, listNubs.Count);
 
-        var bia = (Instantiate(ResourceLoader.Ins.Load<Object>("Bia/bia" + rand, true)) as GameObject).
+        var bia = (Instantiate(ResourceLoader.Ins.Load<Object>("Bia/bia" + biaNo, true)) as GameObject).
             GetComponent<Bia>();
 
-        var nub = listNubs[rand2];
+        var nub = listNubs[nubIndex];
 
         bool isCivi = false;
-        if (rand == 2)
+        if (biaNo == 2)
         {
             isCivi = true;
         }
@@ -154,9 +154,9 @@ public class Trainer : MonoBehaviour
             return;
         }
 
-        int rand3 = UnityEngine.Random.Range(1, 5);
+        int spawnSoundNo = UnityEngine.Random.Range(1, 5);
 
-        string zoSpawnStr = "ZombieSpawn" + rand3;
+        string zoSpawnStr = "ZombieSpawn" + spawnSoundNo;
 
         SoundPlayer.Ins.playSound(zoSpawnStr);
     }
