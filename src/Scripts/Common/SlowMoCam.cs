@@ -55,19 +55,19 @@ public class SlowMoCam : MonoBehaviour {
 		
 		hopAmount = hopAmount * t;
 
-		float secondPhase = 10.0f;
-		float secondPhase2 = 0.2f;
-		float ret = 0.0f;
-		if(dst > secondPhase2) {
-			ret = dst + hopAmount;
+		float secondPhaseMul = 10.0f;
+		float secondPhaseDst = 0.2f;
+		float camDst = 0.0f;
+		if(dst > secondPhaseDst) {
+			camDst = dst + hopAmount;
 		} else {
-			ret = dst + hopAmount + (secondPhase2 - dst) * secondPhase;
+			camDst = dst + hopAmount + (secondPhaseDst - dst) * secondPhaseMul;
 		}
 
-		if(maxHopAmount < ret) {
+		if(maxHopAmount < camDst) {
 			newPos = calculatePos;
 		} else {
-			newPos = destination + (-moveDir) * ret;
+			newPos = destination + (-moveDir) * camDst;
 		}
 		
 		transform.position = newPos;
