@@ -55,10 +55,10 @@ public class Controller : MonoBehaviour
             if (player.IsAlive())
             {
                 float prevHpRatio = player.GetHPRatio();
-                bool healthPointChanged = false;
-                bool isDead = player.TakeDamaged((int)playerHitInfo.dmg, out healthPointChanged);//player lost his health point
+                bool hitArmor = false;
+                bool isDead = player.TakeDamaged((int)playerHitInfo.dmg, out hitArmor);//player lost his health point
                 IngameHUD.Ins.OnPlayerGetHit();
-                if (healthPointChanged)
+                if (hitArmor)
                 {
                     SchedulePlayerSave();
                 }
@@ -69,7 +69,7 @@ public class Controller : MonoBehaviour
                     IngameHUD.Ins.ShowMissionFailed(string.Empty);
                     EventManager.fire(Constants.ZCEvent.OnMissionFailed.ToString(), null);
                 }
-                else if (healthPointChanged) //health point dont change when the time between hits is too short
+                else if (hitArmor) //health point dont change when the time between hits is too short
                 {
                     if (prevHpRatio > 0.25f && player.GetHPRatio() <= 0.25f)
                     {
