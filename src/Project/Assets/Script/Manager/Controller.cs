@@ -69,7 +69,7 @@ public class Controller : MonoBehaviour
                     IngameHUD.Ins.ShowMissionFailed(string.Empty);
                     EventManager.fire(Constants.ZCEvent.OnMissionFailed.ToString(), null);
                 }
-                else if (hitArmor) //health point dont change when the time between hits is too short
+                else if (!hitArmor) //health point dont changed because time between hits is too short
                 {
                     if (prevHpRatio > 0.25f && player.GetHPRatio() <= 0.25f)
                     {
